@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public abstract class Funny : MonoBehaviour {
+
+    public virtual void TODO()
+    { 
+    
+    }
+}

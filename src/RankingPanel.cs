@@ -1,0 +1,129 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RankingPanel : PanelBase
+{
+    private Text idText;//显示用户名
+    private Text rankingText;//显示用户排行
+    private Transform cont;
+    private GameObject roomPrefabs;//预设
+    private Button closeBth;
+    public override void Init(params object[] arges)
+    {
+        base.Init(arges);
+        skinPath = "RankingPanel";
+        layer = PanelMgr.PanelLayer.Panel;
+    }
+
+    public override void OnShowing()
+    {
+        base.OnShowing();
+        Transform skinTrans = skin.transform;
+        Transform roomImageTrans = skinTrans.Find("roomImage");
+        Transform winImageTrans = skinTrans.Find("winImage");
+        idText = winImageTrans.Find("playername").GetComponent<Text>();
+        rankingText = winImageTrans.Find("ranking").GetComponent<Text>();
+        cont = roomImageTrans.Find("Conent");
+        roomPrefabs = cont.Find("room").gameObject;//获取预设到场景中
+        roomPrefabs.SetActive(false);
+        closeBth = skinTrans.Find("close").GetComponent<Button>();
+
+        closeBth.onClick.AddListener(OnCloseClick);
+
+        NetMgr.connetion.msd.AddLister("GetAchive", ReciveGetActive);
+        NetMgr.connetion.msd.AddLister("GetRankingList", GetRankingList);
+
+
+        ProtocoByte protoco = new ProtocoByte();
+        protoco.AddString("GetAchive");
+        NetMgr.connetion.Send(protoco);
+
+        ProtocoByte protoco2 = new ProtocoByte();
+        protoco2.AddString("GetRankingList");
+        NetMgr.connetion.Send(protoco2);
+
+    }
+    public override void OnClosing()
+    {
+        NetMgr.connetion.msd.DelLister("GetAchive", ReciveGetActive);
+        NetMgr.connetion.msd.DelLister("GetRankingList", GetRankingList);
+    }
+
+    public void GetRankingList(Protoco pro)
+    {
+        ClearRoom();
+        ProtocoByte protoco = (ProtocoByte)pro;
+        int index = 0;
+        string name = protoco.GetString(index, ref index);
+        int SumNum = protoco.GetInt(index, ref index);
+        for (int i = 0; i < SumNum; i++)
+        {
+            string tanku1 = protoco.GetString(index, ref index);
+            int tanku1Win = protoco.GetInt(index, ref index);
+            int tanku1Lost = protoco.GetInt(index, ref index);
+            CreatRoom(i, tanku1, tanku1Win, tanku1Lost);
+        }
+        int count = cont.childCount;
+        Vector2 size = cont.GetComponent<RectTransform>().sizeDelta;
+        cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, count * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
+    }
+    public void ClearRoom()
+    {
+        for (int i = 0; i < cont.childCount; i++)
+        {
+            if (cont.GetChild(i).name.Contains("Clone"))
+                GameObject.Destroy(cont.GetChild(i).gameObject);
+        }
+    }
+    public void CreatRoom(int i, string name, int win, int lost)
+    {
+
+        GameObject joinRoom = GameObject.Instantiate(roomPrefabs);
+        joinRoom.transform.SetParent(cont);
+        joinRoom.GetComponent<Transform>().localScale = new Vector3(1, 1, 1);
+        joinRoom.SetActive(true);
+        joinRoom.GetComponent<Transform>().position = new Vector3(0, (i + 1) * 186);
+        Transform joinRoomTrans = joinRoom.transform;
+        Text peopleName = joinRoomTrans.Find("peopleName").GetComponent<Text>();
+        Text peopleNum = joinRoomTrans.Find("peopleNum").GetComponent<Text>();
+        Text peopleSorce = joinRoomTrans.Find("peopleSorce").GetComponent<Text>();
+        peopleName.text = "姓名:  " + name;
+        peopleNum.text = "名次:  " + (i + 1);
+        if (lost == 0)
+        {
+            peopleSorce.text = "胜负比:   " + float.Parse(win.ToString()).ToString("f2");
+        }
+        else
+        {
+            peopleSorce.text = "胜负比:   " + (float.Parse(win.ToString()) / float.Parse(lost.ToString())).ToString("f2");
+        }
+
+
+    }
+    public void OnCloseClick()
+    {
+        PanelMgr.instance.OpenPanel<RoomLabPanel>("", string.Empty);
+        Close();
+
+    }
+    public void ReciveGetActive(Protoco pro)
+    {
+        ProtocoByte protoco = (ProtocoByte)pro;
+        int index = 0;
+        string name = protoco.GetString(index, ref index);
+        int win = protoco.GetInt(index, ref index);
+        int lost = protoco.GetInt(index, ref index);
+        int score = protoco.GetInt(index, ref index);
+        float socre = protoco.GetFloat(index, ref index);
+        idText.text = "姓名:" + GameMgr.game.id;
+        if (lost == 0)
+        {
+            rankingText.text = "胜负比:" + float.Parse(win.ToString()).ToString("f2");
+        }
+        else
+        {
+            rankingText.text = "胜负比:" + (float.Parse(win.ToString()) / float.Parse(lost.ToString())).ToString("f2");
+        }
+
+    }
+}
