@@ -33,7 +33,7 @@ public class CameraManager : MonoBehaviour
 
         // Red players hide layer 13 and others hide layer 12. This replaces the -1 mask that
         // SetTarget sets, on the next physics step.
-        if (player.playerCamp == Player.PlayerCamp.red)
+        if (player.playerCamp == Player.PlayerCamp.Red)
         {
             freeLookCam.SetCullTask(13);
         }
@@ -48,7 +48,7 @@ public class CameraManager : MonoBehaviour
     /// </summary>
     public void FollowPlayerisDead()
     {
-        if (player.playerCamp == Player.PlayerCamp.red)
+        if (player.playerCamp == Player.PlayerCamp.Red)
         {
             
             if (MultiBattle.instance.RedTeam.Count == 0)
@@ -82,7 +82,7 @@ public class CameraManager : MonoBehaviour
             CurrentIndex += 1;
         }
 
-        if (player.playerCamp == Player.PlayerCamp.red)
+        if (player.playerCamp == Player.PlayerCamp.Red)
         {
             if (MultiBattle.instance.RedTeam.Count != 0)
             {
