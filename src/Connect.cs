@@ -67,7 +67,11 @@ public class Connect
         try
         {
             int count = socket.EndReceive(ar);
-            // An EndReceive of 0 means the peer closed; nothing is added and a new read is posted.
+            // An EndReceive of 0 means the peer closed: no new read is posted.
+            if (count == 0)
+            {
+                throw new SocketException((int)SocketError.ConnectionReset);
+            }
             bufferCount += count;
             ProcessData();
             socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, readBuffer);
@@ -76,13 +80,12 @@ public class Connect
         catch (Exception Ex)
         {
             string msg = Ex.Message;
-            // Errors are sorted by the text of the localized socket message, so the branch taken
-            // depends on the OS language.
-            if (msg.Contains("你的主机"))
+            SocketError error = Ex is SocketException ? ((SocketException)Ex).SocketErrorCode : SocketError.Success;
+            if (error == SocketError.ConnectionAborted)
             {
                 MultiBattle.instance.OpenKickOff();
             }
-            else if (msg.Contains("远程"))
+            else if (error == SocketError.ConnectionReset)
             {
                 MultiBattle.instance.OpenDisbale();
             }

@@ -123,8 +123,8 @@ public class RegPanel : PanelBase
         //向服务器发送连接协议
         if (NetMgr.connetion.stat != Connect.Statas.Connected)
         {
-            string host = "203.0.113.10";
-            int port = 1597;
+            string host = PlayerPrefs.GetString("ServerHost", "203.0.113.10");
+            int port = PlayerPrefs.GetInt("ServerPort", 1597);
             NetMgr.connetion.pro = new ProtocoByte();
             if (!NetMgr.connetion.Conect(host, port))
             {

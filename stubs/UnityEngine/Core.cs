@@ -30,9 +30,20 @@ namespace UnityEngine
             Sink("Error: " + message);
         }
 
+        static string lastException;
+
+        /// <summary>
+        /// Goes to standard error, as Unity's player log is not the screen; a repeat of the last
+        /// exception (a callback failing every frame) is written once.
+        /// </summary>
         public static void LogException(Exception e)
         {
-            Sink("Exception: " + e);
+            string text = e.GetType().Name + ": " + e.Message + " at " + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name;
+            if (text != lastException)
+            {
+                lastException = text;
+                Console.Error.WriteLine("Exception: " + e);
+            }
         }
     }
 
@@ -226,7 +237,17 @@ namespace UnityEngine
 
         public static string GetString(string key)
         {
-            return Values.TryGetValue(key, out string value) ? value : string.Empty;
+            return GetString(key, string.Empty);
+        }
+
+        public static string GetString(string key, string defaultValue)
+        {
+            return Values.TryGetValue(key, out string value) ? value : defaultValue;
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            return Values.TryGetValue(key, out string value) && int.TryParse(value, out int number) ? number : defaultValue;
         }
 
         public static void SetString(string key, string value)

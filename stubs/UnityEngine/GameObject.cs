@@ -120,6 +120,14 @@ namespace UnityEngine
             return default(T);
         }
 
+        /// <summary>
+        /// The object's components in the order they were added (the host reads them).
+        /// </summary>
+        public Component[] GetComponents()
+        {
+            return components.ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             T[] all = GetComponentsInChildren<T>();
