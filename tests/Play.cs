@@ -1,7 +1,10 @@
+extern alias server;
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -33,6 +36,46 @@ static class Play
     public static string Screen
     {
         get { return Host.Show(); }
+    }
+
+    /// <summary>
+    /// Starts the server stand-in on a free loopback port and the Game scene pointed at it.
+    /// </summary>
+    public static server::GameServer.Server Online(params string[] prefs)
+    {
+        var game = new server::GameServer.Server { Port = 0 };
+        game.Start();
+        Start("Game", prefs.Concat(new[] { "ServerHost=127.0.0.1", "ServerPort=" + game.Port }).ToArray());
+        return game;
+    }
+
+    /// <summary>
+    /// Runs frames until the screen shows the text, at the pace of real time.
+    /// </summary>
+    public static string WaitFor(string text)
+    {
+        for (int i = 0; i < 150 && !Screen.Contains(text); i++)
+        {
+            Thread.Sleep(10);
+            Host.Frame();
+        }
+        return Screen;
+    }
+
+    /// <summary>
+    /// Registers an account and logs in with it; with a display name, up to the lobby.
+    /// </summary>
+    public static void Account(string id, string password, string showName)
+    {
+        Do("click REBth", "type IDInput " + id, "type PWInput " + password, "type \"PWInput (1)\" " + password, "click LOBth");
+        WaitFor("注册成功");
+        Do("wait 3.1", "type IDInput " + id, "type PWInput " + password, "click LOBth");
+        WaitFor("NamePanel");
+        if (showName != null)
+        {
+            Do("type IDInput " + showName, "click LOBth");
+            WaitFor("RoomLabPanel/winImage/wintext");
+        }
     }
 
     /// <summary>

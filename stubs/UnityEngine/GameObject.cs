@@ -40,6 +40,7 @@ namespace UnityEngine
         internal void ReplaceTransform(Transform rect)
         {
             components[0] = rect;
+            rect.TakePlaceOf(transform);
             rect.gameObject = this;
             rect.name = name;
             transform = rect;

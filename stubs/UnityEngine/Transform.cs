@@ -49,6 +49,26 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Takes an old transform's place in the hierarchy (a RectTransform replacing a Transform).
+        /// </summary>
+        internal void TakePlaceOf(Transform old)
+        {
+            parentTransform = old.parentTransform;
+            if (parentTransform != null)
+            {
+                parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+            }
+            foreach (Transform child in old.children)
+            {
+                child.parentTransform = this;
+                children.Add(child);
+            }
+            localPosition = old.localPosition;
+            localRotation = old.localRotation;
+            localScale = old.localScale;
+        }
+
         Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
