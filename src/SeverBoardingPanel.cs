@@ -27,8 +27,12 @@ public class SeverBoardingPanel : PanelBase
         Transform tranform = skin.transform;
         closeBth = tranform.Find("closeBth").GetComponent<Button>();
         closeBth.onClick.AddListener(OnClose);
+        message = tranform.Find("message").GetComponent<Text>();
         // Paired with the removal in OnClosing so the handler stops once the panel closes.
         NetMgr.connetion.msd.AddLister("GetServerMessage", ReciveGetServerMessage);
+        ProtocoByte proto = new ProtocoByte();
+        proto.AddString("GetServerMessage");
+        NetMgr.connetion.Send(proto);
     }
 
     public override void OnClosing()

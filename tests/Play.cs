@@ -19,6 +19,9 @@ static class Play
         File.WriteAllLines(file, prefs);
         Environment.SetEnvironmentVariable("UNITY_PREFS", file);
         PlayerPrefs.Reload();
+        // The last test's connection goes first, so that none of its callbacks reach this scene.
+        NetMgr.connetion.Close();
+        Thread.Sleep(50);
         NetMgr.connetion = new Connect();
         Application.QuitRequested = false;
         Host.RealTime = false;

@@ -8,6 +8,15 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
+        /// <summary>
+        /// A component's name is its object's.
+        /// </summary>
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+
         public Transform transform
         {
             get { return gameObject.transform; }

@@ -314,7 +314,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A prefab file (path.txt) gives its root GameObject, a template that is not in the scene;
-        /// any other asset, or a blank art placeholder, gives an asset of the asked type by name.
+        /// a blank art placeholder (any other file) gives an asset of the asked type by its name.
         /// </summary>
         internal static Object LoadAs(string path, Type type)
         {
@@ -325,11 +325,16 @@ namespace UnityEngine
                 {
                     asset = PrefabLoader.Load(file)[0];
                 }
-                else if (type != typeof(Object) && type != typeof(GameObject) && Directory.Exists(Path.GetDirectoryName(Path.Combine(Folder, path)))
-                    && Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Folder, path)), Path.GetFileName(path) + ".*").Length > 0)
+                else if (type != typeof(GameObject) && Directory.Exists(Path.GetDirectoryName(Path.Combine(Folder, path))))
                 {
-                    asset = (Object)Activator.CreateInstance(type);
-                    asset.name = Path.GetFileName(path);
+                    string[] art = Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Folder, path)), Path.GetFileName(path) + ".*");
+                    if (art.Length > 0)
+                    {
+                        // Untyped, an asset is what its file is: a sound clip or a texture.
+                        Type made = type != typeof(Object) ? type : Path.GetExtension(art[0]) == ".wav" ? typeof(AudioClip) : typeof(Texture2D);
+                        asset = (Object)Activator.CreateInstance(made);
+                        asset.name = Path.GetFileName(path);
+                    }
                 }
                 if (asset != null)
                 {

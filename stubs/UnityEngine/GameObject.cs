@@ -42,7 +42,6 @@ namespace UnityEngine
             components[0] = rect;
             rect.TakePlaceOf(transform);
             rect.gameObject = this;
-            rect.name = name;
             transform = rect;
         }
 
@@ -85,7 +84,6 @@ namespace UnityEngine
         void AttachComponent(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
         }
 
@@ -175,7 +173,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// An active object by name, or by a path of names from a scene root ("Canvas/Panel").
+        /// An active object by name, or by a path of names ("Canvas/Panel"), which starts at a
+        /// scene root when it starts with '/'.
         /// </summary>
         public static GameObject Find(string name)
         {
@@ -199,7 +198,7 @@ namespace UnityEngine
                     return false;
                 }
             }
-            return parts.Length == 1 || t == null;
+            return parts[0].Length > 0 || t == null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

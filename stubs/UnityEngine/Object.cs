@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal bool destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public HideFlags hideFlags { get; set; }
 
