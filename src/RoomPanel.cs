@@ -134,7 +134,7 @@ public class RoomPanel : PanelBase
             NetMgr.connetion.Send(pro2, ReciveGameMode);
             pro2 = new ProtocoByte();
             pro2.AddString("BallanceMode");
-            protoco.AddInt(ballanceToggle.isOn ? 1 : 0);
+            pro2.AddInt(ballanceToggle.isOn ? 1 : 0);
             NetMgr.connetion.Send(pro2, ReciveGameMode);
         }
     }

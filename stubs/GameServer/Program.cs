@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not the real server): the console program. Options:
 // --port N (default 1597), --version N (required client version, default 17), --max-players N,
-// --notice TEXT. It stops on "quit" or at the end of its standard input.
+// --notice TEXT, --match-seconds N (default 180). It stops on "quit" or at the end of its standard input.
 using System;
 
 namespace GameServer
@@ -23,6 +23,9 @@ namespace GameServer
                         break;
                     case "--max-players":
                         server.MaxPlayers = int.Parse(args[i + 1]);
+                        break;
+                    case "--match-seconds":
+                        server.MatchSeconds = int.Parse(args[i + 1]);
                         break;
                     case "--notice":
                         server.Notice = args[i + 1];

@@ -30,6 +30,8 @@ namespace GameServer
         public Socket Socket;
         public Account Account;
         public bool Refused;
+        public Room Room;
+        public bool Ready;
     }
 
     public partial class Server
@@ -48,6 +50,7 @@ namespace GameServer
         readonly object gate = new object();
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly List<Client> clients = new List<Client>();
+        readonly List<Room> rooms = new List<Room>();
         TcpListener listener;
 
         public void Start()
@@ -311,6 +314,14 @@ namespace GameServer
         public float Float()
         {
             return pb.GetFloat(at, ref at);
+        }
+
+        /// <summary>
+        /// The fields not read yet, as they came.
+        /// </summary>
+        public byte[] Rest()
+        {
+            return pb.byte_.Skip(at).ToArray();
         }
     }
 }
