@@ -779,7 +779,7 @@ public class MultiBattle : MonoBehaviour
         ClearScene();
         if (p.camp == camp)
         {
-            PanelMgr.instance.OpenPanel<WinPanel>("", 1);
+            PanelMgr.instance.OpenPanel<WinPanel>("", "V", camp + 10, string.Empty);
         }
         NetMgr.connetion.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
         NetMgr.connetion.msd.DelLister("Shooting", ReciveShooting);

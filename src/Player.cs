@@ -700,15 +700,12 @@ public class Player : MonoBehaviour
                     _Bullet.FirePlayer = this.gameObject;
                     _Bullet.rigi.velocity = N6FirePos[i].transform.forward * 60;
                 }
+            }
 
-
-                // This sits inside the muzzle loop, so one N6Shooting message goes out per muzzle.
-                // Each message replays the full volley on receivers through NetN6Shooting.
-                if (playercontol == PlayerContol.player)
-                {
-                    //网络发送开火命
-                    SendN6Shooting();
-                }
+            if (playercontol == PlayerContol.player)
+            {
+                //网络发送开火命
+                SendN6Shooting();
             }
           
 

@@ -57,12 +57,21 @@ static class Play
     /// </summary>
     public static string WaitFor(string text)
     {
-        for (int i = 0; i < 150 && !Screen.Contains(text); i++)
+        Until(() => Screen.Contains(text));
+        return Screen;
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds (for ten seconds at most), at the pace of real time.
+    /// </summary>
+    public static bool Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 1000 && !condition(); i++)
         {
             Thread.Sleep(10);
             Host.Frame();
         }
-        return Screen;
+        return condition();
     }
 
     /// <summary>

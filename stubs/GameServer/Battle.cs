@@ -39,6 +39,10 @@ namespace GameServer
         const int Titles = 3;
 
         public int MatchSeconds = 180;
+        /// <summary>
+        /// The model every player gets (0 to 5), or -1 for the rule below.
+        /// </summary>
+        public int Model = -1;
         public float TargetHp = 30;
         readonly Dictionary<Room, Match> matches = new Dictionary<Room, Match>();
         readonly Random random = new Random();
@@ -52,7 +56,7 @@ namespace GameServer
             room.Fighting = true;
             var match = new Match { RedTarget = TargetHp, BlueTarget = TargetHp, SecondsLeft = MatchSeconds };
             matches[room] = match;
-            int model = random.Next(6);
+            int model = Model >= 0 ? Model : random.Next(6);
             var fight = Message("Fight", room.Mode, room.Players.Count, random.Next(4));
             for (int i = 0; i < room.Players.Count; i++)
             {
@@ -64,7 +68,7 @@ namespace GameServer
                 fight.AddInt(f.Team);
                 fight.AddInt(i / 2 / 4 % SpawnGroups);
                 fight.AddInt(i / 2 % 4);
-                fight.AddInt(room.Balance == 1 ? model : random.Next(6));
+                fight.AddInt(room.Balance == 1 || Model >= 0 ? model : random.Next(6));
             }
             fight.AddFloat(TargetHp);
             fight.AddInt(random.Next(Positions));

@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not the real server): the console program. Options:
 // --port N (default 1597), --version N (required client version, default 17), --max-players N,
-// --notice TEXT, --match-seconds N (default 180). It stops on "quit" or at the end of its standard input.
+// --notice TEXT, --match-seconds N (default 180), --model N (every player's tank class, 0 to 5;
+// default: at random). It stops on "quit" or at the end of its standard input.
 using System;
 
 namespace GameServer
@@ -26,6 +27,9 @@ namespace GameServer
                         break;
                     case "--match-seconds":
                         server.MatchSeconds = int.Parse(args[i + 1]);
+                        break;
+                    case "--model":
+                        server.Model = int.Parse(args[i + 1]);
                         break;
                     case "--notice":
                         server.Notice = args[i + 1];

@@ -133,6 +133,10 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        /// <summary>
+        /// The object's own components and those of its children that are active themselves; the
+        /// object asked is searched whether it is active or not.
+        /// </summary>
         public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
@@ -142,10 +146,6 @@ namespace UnityEngine
 
         static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!go.activeSelf)
-            {
-                return;
-            }
             foreach (Component c in go.components)
             {
                 if (c is T found && !c.destroyed)
@@ -155,7 +155,10 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.children)
             {
-                Collect(child.gameObject, list);
+                if (child.gameObject.activeSelf)
+                {
+                    Collect(child.gameObject, list);
+                }
             }
         }
 

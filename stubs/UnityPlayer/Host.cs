@@ -211,15 +211,23 @@ public static class Host
     }
 
     /// <summary>
-    /// Every active object under the Canvas that shows something, with its path.
+    /// Every active object under a canvas (the screen's, or one over a unit in the world) that
+    /// shows something, with its path.
     /// </summary>
     public static string Show()
     {
         var text = new StringBuilder();
-        GameObject canvas = GameObject.Find("Canvas");
-        if (canvas != null)
+        foreach (GameObject go in PlayerLoop.AllObjects())
         {
-            ShowTree(canvas.transform, "Canvas", text);
+            if (go.GetComponent<Canvas>() != null && go.activeInHierarchy)
+            {
+                string path = go.name;
+                for (Transform t = go.transform.parent; t != null; t = t.parent)
+                {
+                    path = t.name + "/" + path;
+                }
+                ShowTree(go.transform, path, text);
+            }
         }
         return text.ToString();
     }
