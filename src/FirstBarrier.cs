@@ -2,10 +2,7 @@ using UnityEngine;
 
 public class FirstBarrier : MonoBehaviour {
 
-    /// <summary>
-    /// This is not a Unity message name, so it runs only when other code calls it.
-    /// </summary>
-    public void OnTriggerCollision(Collision o)
+    public void OnCollisionEnter(Collision o)
     {
         if (o.collider.tag == "Player")
         {

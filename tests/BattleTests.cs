@@ -6,61 +6,23 @@ using Xunit;
 
 public class BattleTests
 {
-    /// <summary>
-    /// Alice (this client, red, seat 0) and Bobby (a second client, blue) in a match where every
-    /// tank is of the given class.
-    /// </summary>
-    static Remote Fight(int model, out server::GameServer.Server server, int seconds = 60, string mode = null)
-    {
-        server = Play.Online();
-        server.Model = model;
-        server.MatchSeconds = seconds;
-        Play.Account("alice1", "secret123", "Alice");
-        Play.Do("click OKBth", "click MulGame_Bth");
-        Play.WaitFor("RoomList/new");
-        Play.Do("click new");
-        Play.WaitFor("StartBth");
-        if (mode != null)
-        {
-            Play.Do("toggle " + mode + " on");
-        }
-        var bobby = new Remote(server.Port);
-        bobby.Account("bobby1", "secret123", "Bobby");
-        bobby.Do("click MulGame_Bth");
-        bobby.WaitFor("room(Clone)/Join");
-        bobby.Do("click room(Clone)/0");
-        bobby.WaitFor("PrepareBth");
-        bobby.Do("click PrepareBth");
-        Play.WaitFor("Player1/Toggle: Toggle on");
-        Play.Do("click StartBth");
-        Play.WaitFor("modeText");
-        bobby.WaitFor("modeText");
-        return bobby;
-    }
-
-    static Player Tank(string id)
-    {
-        return MultiBattle.instance.players[id].player;
-    }
-
-
     [Fact]
     public void TheBattleStartsWithBothTanksOnTheirSpawnPointsAndBothTargets()
     {
-        var bobby = Fight(0, out var server);
+        var bobby = Play.Fight(0, out var server);
         using (bobby)
         {
             Assert.Contains("modeText: Text \"你的职业是：火枪手\"", Play.Screen);
             Assert.Contains("ShowInfo: Text \"守护目标\"", Play.Screen);
             Map map = MultiBattle.instance.map.GetComponent<Map>();
             Map placed = GameObject.FindGameObjectWithTag("Map_Main").GetComponent<Map>();
-            Assert.Equal(placed.RedSpawnTransform.GetChild(0).GetChild(0).position.x, Tank("alice1").transform.position.x, 3);
-            Assert.Equal(placed.BlueSpawnTransform.GetChild(0).GetChild(0).position.z, Tank("bobby1").transform.position.z, 3);
-            Assert.Equal(Player.PlayerCamp.Red, Tank("alice1").playerCamp);
-            Assert.Equal(Player.PlayerCamp.Blue, Tank("bobby1").playerCamp);
-            Assert.False(Tank("bobby1").nameText.gameObject.activeSelf);
-            Assert.False(Tank("bobby1").HpSlider.gameObject.activeSelf);
-            Assert.True(Tank("alice1").HpSlider.gameObject.activeSelf);
+            Assert.Equal(placed.RedSpawnTransform.GetChild(0).GetChild(0).position.x, Play.Tank("alice1").transform.position.x, 3);
+            Assert.Equal(placed.BlueSpawnTransform.GetChild(0).GetChild(0).position.z, Play.Tank("bobby1").transform.position.z, 3);
+            Assert.Equal(Player.PlayerCamp.Red, Play.Tank("alice1").playerCamp);
+            Assert.Equal(Player.PlayerCamp.Blue, Play.Tank("bobby1").playerCamp);
+            Assert.False(Play.Tank("bobby1").nameText.gameObject.activeSelf);
+            Assert.False(Play.Tank("bobby1").HpSlider.gameObject.activeSelf);
+            Assert.True(Play.Tank("alice1").HpSlider.gameObject.activeSelf);
             Assert.Equal(server.TargetHp, GameObject.Find("RedBoss(Clone)").GetComponent<RedBoss>().hpSlider.value);
             Assert.Equal(server.TargetHp, GameObject.Find("BlueBoss(Clone)").GetComponent<BlueBoss>().hpSlider.value);
             Assert.NotNull(GameObject.Find("AmmoFactory(Clone)"));
@@ -73,15 +35,15 @@ public class BattleTests
     [Fact]
     public void DrivingMovesTheTankAndTheOtherClientsCopyFollows()
     {
-        var bobby = Fight(1, out var server);
+        var bobby = Play.Fight(1, out var server);
         using (bobby)
         {
-            Vector3 start = Tank("alice1").transform.position;
+            Vector3 start = Play.Tank("alice1").transform.position;
             Play.Do("axis Vertical 1", "wait 0.5", "axis Vertical 0");
-            Assert.True(Tank("alice1").transform.position.z > start.z + 2);
-            Vector3 copy = Tank("bobby1").transform.position;
+            Assert.True(Play.Tank("alice1").transform.position.z > start.z + 2);
+            Vector3 copy = Play.Tank("bobby1").transform.position;
             bobby.Do("joystick MoveButton 1 0", "wait 0.5", "joystick MoveButton end");
-            Assert.True(Play.Until(() => Tank("bobby1").transform.position.x > copy.x + 1));
+            Assert.True(Play.Until(() => Play.Tank("bobby1").transform.position.x > copy.x + 1));
         }
         server.Stop();
     }
@@ -89,7 +51,7 @@ public class BattleTests
     [Fact]
     public void TheFirstClassChargesThroughThreeLevelsAndTheShotIsReplayed()
     {
-        var bobby = Fight(0, out var server);
+        var bobby = Play.Fight(0, out var server);
         using (bobby)
         {
             Play.Do("button Fire down", "wait 0.4", "button Fire up");
@@ -111,7 +73,7 @@ public class BattleTests
     [Fact]
     public void OneSixthClassVolleyIsReplayedOnce()
     {
-        var bobby = Fight(5, out var server);
+        var bobby = Play.Fight(5, out var server);
         using (bobby)
         {
             bobby.Do("button Fire down", "button Fire up");
@@ -131,7 +93,7 @@ public class BattleTests
     [Fact]
     public void JumpWorksInJumpModeAndTheSwordIsSeenByBoth()
     {
-        var bobby = Fight(2, out var server, 60, "JumpGameToggle");
+        var bobby = Play.Fight(2, out var server, 60, "JumpGameToggle");
         using (bobby)
         {
             Assert.True(GameObject.Find("Jump").GetComponent<EasyButton>().enable);
@@ -140,7 +102,7 @@ public class BattleTests
             Play.Do("wait 2");
             Assert.True(GameObject.Find("Jump").GetComponent<EasyButton>().enable);
             bobby.Do("button Arrow down");
-            Assert.True(Play.Until(() => Tank("bobby1").Arrow.activeSelf));
+            Assert.True(Play.Until(() => Play.Tank("bobby1").Arrow.activeSelf));
         }
         server.Stop();
     }
@@ -148,7 +110,7 @@ public class BattleTests
     [Fact]
     public void TheTimerScoreboardAndPauseFollowTheMatch()
     {
-        var bobby = Fight(3, out var server, 13);
+        var bobby = Play.Fight(3, out var server, 13);
         using (bobby)
         {
             Text timer = MultiBattle.instance.timerText;
@@ -172,7 +134,7 @@ public class BattleTests
     [Fact]
     public void LeavingGivesTheOtherTeamTheWin()
     {
-        var bobby = Fight(4, out var server);
+        var bobby = Play.Fight(4, out var server);
         using (bobby)
         {
             bobby.Do("click ExitBth");
@@ -188,7 +150,7 @@ public class BattleTests
     [Fact]
     public void WhenTimeRunsOutBothSeeTheResultAndTheLobbyCountsTheGame()
     {
-        var bobby = Fight(0, out var server, 6);
+        var bobby = Play.Fight(0, out var server, 6);
         using (bobby)
         {
             string screen = Play.WaitFor("平局");

@@ -101,4 +101,42 @@ static class Play
         listener.Stop();
         return port;
     }
+
+    /// <summary>
+    /// Alice (this client, red, seat 0) and Bobby (a second client, blue) in a match where every
+    /// tank is of the given class.
+    /// </summary>
+    public static Remote Fight(int model, out server::GameServer.Server server, int seconds = 60, string mode = null, float targetHp = 30)
+    {
+        server = Play.Online();
+        server.Model = model;
+        server.MatchSeconds = seconds;
+        server.TargetHp = targetHp;
+        Play.Account("alice1", "secret123", "Alice");
+        Play.Do("click OKBth", "click MulGame_Bth");
+        Play.WaitFor("RoomList/new");
+        Play.Do("click new");
+        Play.WaitFor("StartBth");
+        if (mode != null)
+        {
+            Play.Do("toggle " + mode + " on");
+        }
+        var bobby = new Remote(server.Port);
+        bobby.Account("bobby1", "secret123", "Bobby");
+        bobby.Do("click MulGame_Bth");
+        bobby.WaitFor("room(Clone)/Join");
+        bobby.Do("click room(Clone)/0");
+        bobby.WaitFor("PrepareBth");
+        bobby.Do("click PrepareBth");
+        Play.WaitFor("Player1/Toggle: Toggle on");
+        Play.Do("click StartBth");
+        Play.WaitFor("modeText");
+        bobby.WaitFor("modeText");
+        return bobby;
+    }
+
+    public static Player Tank(string id)
+    {
+        return MultiBattle.instance.players[id].player;
+    }
 }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 /// <summary>
@@ -65,7 +66,7 @@ sealed class Remote : IDisposable
 
     public string Screen
     {
-        get { return string.Join("\n", Do("show").Split('\n').Where(l => l.StartsWith("Canvas/"))); }
+        get { return string.Join("\n", Do("show").Split('\n').Where(l => Regex.IsMatch(l, "^[^>].*: (Text|InputField|Toggle|Button|Slider)"))); }
     }
 
     public string WaitFor(string text)
