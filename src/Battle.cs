@@ -21,7 +21,7 @@ public class Battle : MonoBehaviour {
             Battle_Tank t = tanks[i];
             if(t == null)
                 return 0;
-            if(t.player == tanksObj)
+            if(t.player.gameObject == tanksObj)
                return t.camp;
         }
         return 0;

@@ -59,6 +59,11 @@ public class _Bullet : MonoBehaviour
 				player.SendHit(player.name, DamageBullet);
 			}
 		}
+		PlayerMovement unit = col.gameObject.GetComponent<PlayerMovement>();
+		if (unit != null && !Battle.instance.IsSameCamp(FirePlayer, unit.gameObject))
+		{
+			unit.BeAttack(DamageBullet, FirePlayer);
+		}
 		// The target takes damage divided by 30, here 25/30 ≈ 0.83. Each camp can only damage the
 		// other camp's target.
 		if (col.gameObject.tag=="Boss")

@@ -318,7 +318,8 @@ namespace UnityEngine
         /// </summary>
         internal static Object LoadAs(string path, Type type)
         {
-            if (!loaded.TryGetValue(path, out Object asset))
+            string key = path + "|" + type.Name;
+            if (!loaded.TryGetValue(key, out Object asset))
             {
                 string file = Path.Combine(Folder, path + ".txt");
                 if (File.Exists(file))
@@ -338,7 +339,7 @@ namespace UnityEngine
                 }
                 if (asset != null)
                 {
-                    loaded[path] = asset;
+                    loaded[key] = asset;
                 }
             }
             return type.IsInstanceOfType(asset) ? asset : null;

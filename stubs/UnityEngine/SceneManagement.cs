@@ -18,7 +18,33 @@ namespace UnityEngine.SceneManagement
 
         public static string ActiveScene { get; private set; }
 
+        /// <summary>
+        /// As in Unity, the scene is replaced at the end of the frame, so the caller's own code
+        /// finishes in the scene it started in.
+        /// </summary>
         public static void LoadScene(string sceneName)
+        {
+            if (pending == null)
+            {
+                PlayerLoop.EndOfFrame += Pending;
+            }
+            pending = sceneName;
+        }
+
+        static string pending;
+
+        static void Pending()
+        {
+            PlayerLoop.EndOfFrame -= Pending;
+            string sceneName = pending;
+            pending = null;
+            LoadSceneNow(sceneName);
+        }
+
+        /// <summary>
+        /// Replaces the scene at once: the host's start and its scene command.
+        /// </summary>
+        public static void LoadSceneNow(string sceneName)
         {
             if (Loader == null)
             {
@@ -36,7 +62,7 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>
         /// The scene is read at once; while activation is held it reports 0.9, and it replaces the
-        /// current scene as soon as activation is allowed.
+        /// current scene at the end of the frame in which activation is allowed.
         /// </summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {

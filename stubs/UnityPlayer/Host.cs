@@ -32,7 +32,7 @@ public static class Host
         SceneManager.BuildScenes = BuildScenes;
         SceneManager.Loader = Build;
         int index;
-        SceneManager.LoadScene(int.TryParse(scene, out index) ? BuildScenes[index] : scene);
+        SceneManager.LoadSceneNow(int.TryParse(scene, out index) ? BuildScenes[index] : scene);
         Frame();
     }
 
@@ -182,7 +182,7 @@ public static class Host
             case "show":
                 return Show();
             case "scene":
-                SceneManager.LoadScene(words[1]);
+                SceneManager.LoadSceneNow(words[1]);
                 return null;
             case "quit":
                 Application.QuitRequested = true;
