@@ -91,6 +91,17 @@ static class Play
     }
 
     /// <summary>
+    /// From the lobby, creates a room and enters it as host.
+    /// </summary>
+    public static void CreateRoom()
+    {
+        Do("click MulGame_Bth");
+        WaitFor("RoomList/new");
+        Do("click new");
+        WaitFor("StartBth");
+    }
+
+    /// <summary>
     /// A loopback port that nothing listens on.
     /// </summary>
     public static int ClosedPort()
@@ -113,19 +124,15 @@ static class Play
         server.MatchSeconds = seconds;
         server.TargetHp = targetHp;
         Play.Account("alice1", "secret123", "Alice");
-        Play.Do("click OKBth", "click MulGame_Bth");
-        Play.WaitFor("RoomList/new");
-        Play.Do("click new");
-        Play.WaitFor("StartBth");
+        Play.Do("click OKBth");
+        CreateRoom();
         if (mode != null)
         {
             Play.Do("toggle " + mode + " on");
         }
         var bobby = new Remote(server.Port);
         bobby.Account("bobby1", "secret123", "Bobby");
-        bobby.Do("click MulGame_Bth");
-        bobby.WaitFor("room(Clone)/Join");
-        bobby.Do("click room(Clone)/0");
+        bobby.JoinRoom();
         bobby.WaitFor("PrepareBth");
         bobby.Do("click PrepareBth");
         Play.WaitFor("Player1/Toggle: Toggle on");

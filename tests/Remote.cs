@@ -94,6 +94,16 @@ sealed class Remote : IDisposable
         Do("click OKBth");
     }
 
+    /// <summary>
+    /// From the lobby, joins the first room of the list.
+    /// </summary>
+    public void JoinRoom()
+    {
+        Do("click MulGame_Bth");
+        WaitFor("room(Clone)/Join");
+        Do("click room(Clone)/0");
+    }
+
     public void Dispose()
     {
         try

@@ -26,13 +26,8 @@ public class RoomTests
     /// </summary>
     static void BothInRoom(Remote bobby)
     {
-        Play.Do("click MulGame_Bth");
-        Play.WaitFor("RoomList/new");
-        Play.Do("click new");
-        Play.WaitFor("StartBth");
-        bobby.Do("click MulGame_Bth");
-        bobby.WaitFor("room(Clone)/Join");
-        bobby.Do("click room(Clone)/0");
+        Play.CreateRoom();
+        bobby.JoinRoom();
         bobby.WaitFor("PrepareBth");
         Play.WaitFor(Seat1 + "name: Text \"Bobby\"");
     }
@@ -112,14 +107,9 @@ public class RoomTests
         var bobby = TwoPlayers(out var server);
         using (bobby)
         {
-            Play.Do("click MulGame_Bth");
-            Play.WaitFor("RoomList/new");
-            Play.Do("click new");
-            Play.WaitFor("StartBth");
+            Play.CreateRoom();
             Play.Do("toggle BallanceToggle on");
-            bobby.Do("click MulGame_Bth");
-            bobby.WaitFor("room(Clone)/Join");
-            bobby.Do("click room(Clone)/0");
+            bobby.JoinRoom();
             Assert.Contains("BallanceToggle: Toggle on", bobby.WaitFor("BallanceToggle: Toggle on"));
             Play.Do("toggle JumpGameToggle on", "toggle BallanceToggle off");
             string screen = bobby.WaitFor("JumpGameToggle: Toggle on");
@@ -165,16 +155,11 @@ public class RoomTests
         var bobby = TwoPlayers(out var server);
         using (bobby)
         {
-            Play.Do("click MulGame_Bth");
-            Play.WaitFor("RoomList/new");
-            Play.Do("click new");
-            Play.WaitFor("StartBth");
+            Play.CreateRoom();
             Play.Do("click StartBth");
             Assert.Contains(Tip + "\"玩家数量不够\"", Play.WaitFor("玩家数量不够"));
             Play.Do("wait 3.1");
-            bobby.Do("click MulGame_Bth");
-            bobby.WaitFor("room(Clone)/Join");
-            bobby.Do("click room(Clone)/0");
+            bobby.JoinRoom();
             Play.WaitFor(Seat1 + "name: Text \"Bobby\"");
             Play.Do("click StartBth");
             Assert.Contains(Tip + "\"有玩家还没准备好\"", Play.WaitFor("有玩家还没准备好"));
