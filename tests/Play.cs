@@ -15,7 +15,7 @@ static class Play
 {
     public static void Start(string scene, params string[] prefs)
     {
-        string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        string file = Path.Combine(Path.GetTempPath(), "prefs-tests-" + Environment.ProcessId + ".txt");
         File.WriteAllLines(file, prefs);
         Environment.SetEnvironmentVariable("UNITY_PREFS", file);
         PlayerPrefs.Reload();

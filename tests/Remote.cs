@@ -14,12 +14,12 @@ using System.Threading;
 sealed class Remote : IDisposable
 {
     readonly Process process;
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
     readonly BlockingCollection<string> lines = new BlockingCollection<string>();
     int marks;
 
     public Remote(int port)
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         File.WriteAllLines(prefs, new[] { "ServerHost=127.0.0.1", "ServerPort=" + port });
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "UnityPlayer.dll") + "\" Game")
         {
@@ -117,5 +117,6 @@ sealed class Remote : IDisposable
         catch (Exception)
         {
         }
+        File.Delete(prefs);
     }
 }
