@@ -139,20 +139,14 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float spatialBlend { get; set; }
         public bool isPlaying { get; private set; }
-        /// <summary>
-        /// The clip last started, by Play or PlayOneShot.
-        /// </summary>
-        public AudioClip lastPlayed { get; private set; }
 
         public void Play()
         {
             isPlaying = clip != null;
-            lastPlayed = clip;
         }
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            lastPlayed = oneShot;
         }
 
         public void Stop()
@@ -168,11 +162,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return parameters.TryGetValue(name, out object value) && (bool)value;
         }
 
         public void SetTrigger(string name)
