@@ -70,6 +70,26 @@ public class BattleTests
         server.Stop();
     }
 
+    [Theory]
+    [InlineData(1, "BulletMany(Clone)", 59)]
+    [InlineData(2, "BulletPumkin(Clone)", 9)]
+    [InlineData(3, "BulletSmall(Clone)", 99)]
+    [InlineData(4, "BulletSnipe(Clone)", 7)]
+    public void EachClassFiresItsOwnBulletsAndTheShotIsReplayed(int model, string bullet, int ammoLeft)
+    {
+        var bobby = Play.Fight(model, out var server);
+        using (bobby)
+        {
+            Play.Do("button Fire down", "button Fire up");
+            Assert.NotNull(GameObject.Find(bullet));
+            Assert.Contains("alice1/UI/AmmoInfo: Text \"" + ammoLeft + "\"", Play.Screen);
+            Play.Do("wait 3.1");
+            bobby.Do("button Fire down", "button Fire up");
+            Assert.True(Play.Until(() => GameObject.Find(bullet) != null));
+        }
+        server.Stop();
+    }
+
     [Fact]
     public void OneSixthClassVolleyIsReplayedOnce()
     {
