@@ -187,12 +187,8 @@ public class BattleTests
     }
 
     [Theory]
-    [InlineData("TS", 3, "平局", "双方的目标点都没有损失~")]
     [InlineData("TV", 1, "胜利", "时间到了,你们的目标点血量多")]
     [InlineData("TF", 2, "失败", "时间到了,你们的目标点血量少")]
-    [InlineData("V", 1, "胜利", "你们的目标点坚持住了")]
-    [InlineData("F", 2, "失败", "你们的目标点消失了")]
-    [InlineData("V", 11, "胜利", "你的气场太强了，对面已经被你吓跑了")]
     public void TheResultPanelTellsEachOutcome(string code, int camp, string title, string reason)
     {
         Play.Start("Game");

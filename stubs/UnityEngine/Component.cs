@@ -47,11 +47,6 @@ namespace UnityEngine
         {
             return gameObject.GetComponentInParent<T>();
         }
-
-        public bool CompareTag(string value)
-        {
-            return gameObject.CompareTag(value);
-        }
     }
 
     public class Behaviour : Component

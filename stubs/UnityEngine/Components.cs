@@ -8,7 +8,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public float mass { get; set; } = 1f;
 
         public Vector3 position
         {
@@ -31,11 +30,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A force applied over one physics step changes the velocity by force / mass * step.
+        /// A force applied over one physics step changes the velocity by force * step (mass 1).
         /// </summary>
         public void AddForce(Vector3 force)
         {
-            velocity = velocity + force * (PlayerLoop.FrameTime / mass);
+            velocity = velocity + force * PlayerLoop.FrameTime;
         }
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -51,15 +50,6 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
         FreezeAll = 126,
     }
 
@@ -157,31 +147,23 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
-
         public void SetBool(string name, bool value)
         {
-            parameters[name] = value;
         }
 
         public void SetTrigger(string name)
         {
-            parameters[name] = true;
         }
     }
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

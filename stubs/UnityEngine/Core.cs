@@ -15,19 +15,14 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>
-        /// Where log lines go; standard output unless the host or a test points it elsewhere.
-        /// </summary>
-        public static Action<string> Sink = Console.WriteLine;
-
         public static void Log(object message)
         {
-            Sink(Convert.ToString(message));
+            Console.WriteLine(Convert.ToString(message));
         }
 
         public static void LogError(object message)
         {
-            Sink("Error: " + message);
+            Console.WriteLine("Error: " + message);
         }
 
         static string lastException;
@@ -59,8 +54,6 @@ namespace UnityEngine
         LeftArrow,
         RightArrow,
         Mouse0,
-        Mouse1,
-        Mouse2,
     }
 
     /// <summary>
@@ -273,18 +266,13 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         /// <summary>
-        /// The project's Resources folder: UNITY_RESOURCES, or the nearest "Resources" folder
-        /// above the running program.
+        /// The project's Resources folder: the nearest "Resources" folder above the running
+        /// program.
         /// </summary>
         public static string Folder
         {
             get
             {
-                string set = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
-                if (set != null)
-                {
-                    return set;
-                }
                 for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
                 {
                     string candidate = Path.Combine(dir.FullName, "Resources");

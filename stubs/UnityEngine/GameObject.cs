@@ -18,14 +18,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, true)
-        {
-        }
-
         internal GameObject(string name, bool register, bool rect = false)
         {
             this.name = name;
@@ -67,11 +59,6 @@ namespace UnityEngine
             {
                 PlayerLoop.ActiveChanged(this, value);
             }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         internal Component MakeComponent(Type type)

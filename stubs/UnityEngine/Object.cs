@@ -142,8 +142,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies the fields that Unity serializes (public or [SerializeField], and the engine's own
-        /// state); references into the copied tree are pointed at their copies.
+        /// Copies the fields that Unity serializes (public, and the engine's own state); references
+        /// into the copied tree are pointed at their copies.
         /// </summary>
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
@@ -155,7 +155,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false) || t.Assembly == typeof(Object).Assembly) || f.IsInitOnly)
+                    if (!(f.IsPublic || t.Assembly == typeof(Object).Assembly) || f.IsInitOnly)
                     {
                         continue;
                     }
@@ -201,19 +201,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -16,8 +16,6 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static string[] BuildScenes = new string[0];
 
-        public static string ActiveScene { get; private set; }
-
         /// <summary>
         /// As in Unity, the scene is replaced at the end of the frame, so the caller's own code
         /// finishes in the scene it started in.
@@ -51,7 +49,6 @@ namespace UnityEngine.SceneManagement
                 throw new InvalidOperationException("No host loads scenes");
             }
             PlayerLoop.Clear();
-            ActiveScene = sceneName;
             Loader(sceneName);
         }
 
@@ -84,11 +81,6 @@ namespace UnityEngine
         {
             this.activate = activate;
             PlayerLoop.EndOfFrame += Finish;
-        }
-
-        public bool isDone
-        {
-            get { return !pending; }
         }
 
         public float progress
