@@ -51,7 +51,7 @@ public class Connect
             socket.Connect(host, port);
             // Reading starts at bufferCount, so leftover bytes from an earlier connection would be
             // kept.
-            socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, socket);
+            socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, readBuffer);
             stat = Statas.Connected;
             return true;
 
@@ -64,11 +64,6 @@ public class Connect
     //回调
     public void ReciveCb(IAsyncResult ar)
     {
-        // A read of a socket that was closed and replaced by a new connection is dropped.
-        if (ar.AsyncState != socket)
-        {
-            return;
-        }
         try
         {
             int count = socket.EndReceive(ar);
@@ -79,7 +74,7 @@ public class Connect
             }
             bufferCount += count;
             ProcessData();
-            socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, socket);
+            socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, readBuffer);
 
         }
         catch (Exception Ex)

@@ -92,7 +92,8 @@ namespace GameServer
                     ToRoom(room, Message("Message", r.String(), r.String()));
                     return;
                 case "Kick":
-                    Client kicked = room.Players.Skip(1).FirstOrDefault(p => p.Account.ShowName == r.String());
+                    string seat = r.String();
+                    Client kicked = room.Players.Skip(1).FirstOrDefault(p => p.Account.ShowName == seat);
                     if (host && kicked != null)
                     {
                         Leave(kicked);

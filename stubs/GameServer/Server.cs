@@ -128,9 +128,14 @@ namespace GameServer
                     var pb = new ProtocoByte { byte_ = body };
                     lock (gate)
                     {
+                        client.Refused = client.Refused && clients.Count(c => !c.Refused) >= MaxPlayers;
                         if (!client.Refused)
                         {
                             Handle(client, new Reader(pb));
+                        }
+                        else
+                        {
+                            Refuse(client, new Reader(pb).String());
                         }
                     }
                 }
@@ -147,6 +152,19 @@ namespace GameServer
                 clients.Remove(client);
             }
             client.Socket.Close();
+        }
+
+        /// <summary>
+        /// Tells a refused client's login or register again that the server is full, and fails it so
+        /// that the callback it waits on is answered. Its heartbeat, as anyone's, gets no reply.
+        /// </summary>
+        static void Refuse(Client client, string request)
+        {
+            if (request == "Login" || request == "Resiget")
+            {
+                Send(client, Message("Server", "Full"));
+                Send(client, request == "Login" ? Message("Login", -3, string.Empty) : Message("Resiget", -3));
+            }
         }
 
         static bool ReadExactly(Socket socket, byte[] buffer)
