@@ -1303,7 +1303,7 @@ public class MultiBattle : MonoBehaviour
         }
         else
         {
-            if (pc.player.playerCamp == Player.PlayerCamp.Blue)
+            if (pc.player.playerCamp == Player.PlayerCamp.Red)
             {
                 ShowInfo.color = Color.red;
                 ShowInfo.text = "目标点正遭受攻击";

@@ -929,11 +929,11 @@ public class Player : MonoBehaviour
     /*----调整为网络操作，打击不再计算，只接受击杀计算数值---*/
     public bool NetBeAttacked(float att, GameObject attTank)
     {
-        // A player who is already dead absorbs further hits and reports dead, so death effects and
-        // kill credit happen only once.
+        // A player who is already dead absorbs further hits and reports no new death, so death
+        // effects and kill credit happen only once.
         if (hp <= 0)
         {
-            return true;  //表示已经死亡 等待重生
+            return false;  //表示已经死亡 等待重生
         }
 
         if (hp > 0)
@@ -1766,6 +1766,8 @@ public class Player : MonoBehaviour
 
         //重置对象常量
         FireObj.gameObject.SetActive(false);
+        isNuclear = false;
+        isCanAddAmmo = true;
 
         
         if (playerTypep == PlayerType.N1)
@@ -1924,8 +1926,7 @@ public class Player : MonoBehaviour
     {
         //发射就关闭所有属性
         isNuclear = true;
-        // Ammo is zeroed and refills are blocked. isNuclear and isCanAddAmmo are never reset here
-        // or on respawn.
+        // Ammo is zeroed and refills are blocked until the next respawn.
         bulletNum = 0;
         isCanAddAmmo = false;
         speed = 3.5f;
@@ -1952,11 +1953,10 @@ public class Player : MonoBehaviour
     /*------减速光环------*/
     public void SonwEffect()
     {
-        // The per-type assignments below always run afterwards, so the nuclear value set here is
-        // overwritten.
         if (isNuclear)
         {
             speed = 2;
+            return;
         }
 
         if (playerTypep == PlayerType.N1)
@@ -1989,10 +1989,10 @@ public class Player : MonoBehaviour
 
     public void ResnumeEffect()
     {
-        // As in SonwEffect, the type-based speed below always replaces this value.
         if (isNuclear)
         {
             speed = 3.5f;
+            return;
         }
 
         if (playerTypep == PlayerType.N1)

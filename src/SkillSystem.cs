@@ -75,6 +75,7 @@ public class SkillSystem : MonoBehaviour
                     SkillISlider.GetComponent<Slider>().value = 1f;
                      CanUse = 1;
                     isCanUse = true;
+                    UseNuClear = false;
 
                     this.skillType = skillType;
 

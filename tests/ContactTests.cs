@@ -55,6 +55,10 @@ public class ContactTests
             Assert.False(GameObject.Find("Fire").GetComponent<EasyButton>().enable);
             Assert.Contains("DiePanel/DieTimer: Text \"10\"", Play.Screen);
             Assert.Contains("DiePanel/DieNum: Text \"1\"", Play.Screen);
+            // A further hit on the wreck, then one on Bobby that comes back after it.
+            Play.Do("touch Gear alice1 enter", "touch Gear bobby1 enter");
+            Assert.True(Play.Until(() => Play.Tank("bobby1").hp == 99f));
+            Assert.Contains("DiePanel/DieNum: Text \"1\"", Play.Screen);
             Play.Do("wait 2.1");
             Assert.False(Play.Tank("alice1").gameObject.activeSelf);
             Assert.True(Play.Until(() => Play.Tank("alice1").gameObject.activeSelf));
@@ -103,7 +107,7 @@ public class ContactTests
             Play.Do("touch " + Shoot() + " BlueBoss(Clone) enter");
             Assert.Contains("ShowInfo: Text \"正中目标点\"", Play.WaitFor("正中目标点"));
             Assert.True(Play.Until(() => GameObject.Find("BlueBoss(Clone)").GetComponent<BlueBoss>().hpSlider.value < 1f));
-            Assert.DoesNotContain("目标点正遭受攻击", bobby.Do("wait 0.5", "show"));
+            Assert.Contains("ShowInfo: Text \"目标点正遭受攻击\"", bobby.WaitFor("目标点正遭受攻击"));
             Play.Do("wait 2.5", "touch " + Shoot() + " BlueBoss(Clone) enter");
             Assert.Contains("WinTeam/ContentText: Text \"胜利\"", Play.WaitFor("坚持住了"));
             Assert.Contains("BattleInfo/ContentText: Text \"你们的目标点消失了\"", bobby.WaitFor("消失了"));

@@ -64,6 +64,11 @@ public class EventTests
             Assert.True(Play.Tank("alice1").nuclaerSphere.activeSelf);
             Assert.Equal(3.5f, Play.Tank("alice1").speed);
             Assert.Contains("alice1/UI/Info: Text \"子弹为空!\"", Play.Screen);
+            Play.Do("touch Snow alice1 stay");
+            Assert.Equal(2f, Play.Tank("alice1").speed);
+            Play.Do("touch Snow alice1 exit", "touch SpeedItem alice1 enter");
+            Assert.Equal(3.5f, Play.Tank("alice1").speed);
+            Assert.Contains("SkillIco/Text: Text \"加速x3\"", Play.Screen);
             Assert.Contains("反射物被携带", bobby.WaitFor("反射物被携带"));
             Play.Do("touch alice1/nuclaerSphere bobby1 enter");
             Assert.True(Play.Until(() => Play.Tank("bobby1").hp <= 0));
