@@ -58,6 +58,7 @@ public class Connect
         }
         catch (System.Exception)
         {
+            socket.Close();
             return false;
         }
     }

@@ -38,6 +38,8 @@ public class GrapeLoadSceneSync : MonoBehaviour
                 yield return new WaitForEndOfFrame();
 
             }
+            // Once the bar has caught up, wait a frame for the load to move on.
+            yield return null;
         }
 
 

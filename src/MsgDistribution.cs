@@ -25,9 +25,14 @@ public class MsgDistribution
         {
             if (myList.Count > 0)
             {
-                // Dispatch runs outside the lock, so a listener may safely trigger enqueueing from
-                // the receive thread.
-                DispactMsgEvent(myList[0]);
+                // The head is read under the lock and dispatched outside it, so a listener may
+                // safely trigger enqueueing from the receive thread.
+                Protoco head;
+                lock (myList)
+                {
+                    head = myList[0];
+                }
+                DispactMsgEvent(head);
                 lock (myList)
                 {
                     // The head is removed only after dispatch, so an exception in a listener

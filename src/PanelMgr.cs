@@ -59,6 +59,9 @@ public class PanelMgr : MonoBehaviour
         if (skin == null)
         {
             Debug.LogError("皮肤加载出错");
+            dict.Remove(name);
+            Destroy(panel);
+            return;
         }
         //实例化皮肤
         panel.skin = Instantiate(skin);

@@ -71,11 +71,9 @@ public class RoomList : PanelBase
             string mode = protocoByte.GetString(start,ref start);
             CreatRoom(i,num,status,mode);
         }
-        // childCount includes the hidden template and rows queued for Destroy this frame, so the
-        // height may exceed the visible rows.
-        int Co = cont.childCount;
-        // Content height is rows times (row height plus spacing), e.g. 3 children of height 180
-        // with spacing 6 give 558.
+        int Co = count;
+        // Content height is rows times (row height plus spacing), e.g. 3 rows of height 180 with
+        // spacing 6 give 558.
         cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, Co * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
     }
     public void ClearRoom()

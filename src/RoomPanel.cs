@@ -135,7 +135,7 @@ public class RoomPanel : PanelBase
             pro2 = new ProtocoByte();
             pro2.AddString("BallanceMode");
             pro2.AddInt(ballanceToggle.isOn ? 1 : 0);
-            NetMgr.connetion.Send(pro2, ReciveGameMode);
+            NetMgr.connetion.Send(pro2, ReciveBallanceMode);
         }
     }
     /// <summary>
@@ -364,6 +364,7 @@ public class RoomPanel : PanelBase
             PrepareBth.gameObject.SetActive(false);
             BaseGameToggle.interactable = false;
             JumpGameToggle.interactable = false;
+            NewGameToggle.interactable = false;
             ballanceToggle.interactable = false;
         }
         else if (!isHost && !_isPrepare)
@@ -372,6 +373,7 @@ public class RoomPanel : PanelBase
             PrepareBth.gameObject.SetActive(true);
             BaseGameToggle.interactable = false;
             JumpGameToggle.interactable = false;
+            NewGameToggle.interactable = false;
             ballanceToggle.interactable = false;
         }
         //显示或隐藏踢人按钮
@@ -408,6 +410,8 @@ public class RoomPanel : PanelBase
             // own state.
             int readyState = protocol.GetInt(index, ref index);
             Transform trans = perfabs[i];
+            // A seat that was dimmed while empty lights up again.
+            trans.GetComponent<Image>().color = Color.white;
             Text nameText = trans.Find("name").GetComponent<Text>();
             nameText.alignment = TextAnchor.MiddleCenter;
             Head = trans.Find("Head").GetComponent<Image>();

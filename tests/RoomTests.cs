@@ -114,6 +114,8 @@ public class RoomTests
             Play.Do("toggle JumpGameToggle on", "toggle BallanceToggle off");
             string screen = bobby.WaitFor("JumpGameToggle: Toggle on");
             Assert.Contains("BaseGameToggle: Toggle off", screen);
+            bobby.Do("toggle NewGameToggle on");
+            Assert.Contains("NewGameToggle: Toggle off", bobby.Screen);
             Assert.Contains("BallanceToggle: Toggle off", bobby.WaitFor("BallanceToggle: Toggle off"));
         }
         server.Stop();
