@@ -781,6 +781,7 @@ public class MultiBattle : MonoBehaviour
         {
             PanelMgr.instance.OpenPanel<WinPanel>("", "V", camp + 10, string.Empty);
         }
+        StartGame = false;
         NetMgr.connetion.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
         NetMgr.connetion.msd.DelLister("Shooting", ReciveShooting);
         NetMgr.connetion.msd.DelLister("Hit", ReciveHit);
@@ -854,8 +855,8 @@ public class MultiBattle : MonoBehaviour
         bool isdead = (IsDeath == "True") ? true : false;
         if (isdead)
         {
-            // camp 3 opens the "TS" panel. Either "TV" or "TF" is then also opened, because the
-            // camp test that follows is not an else branch.
+            // camp 3 opens the "TS" panel. The "TV" or "TF" open that follows then does nothing,
+            // since PanelMgr keeps one WinPanel open at a time.
             if (camp == 3)
             {
                 PanelMgr.instance.OpenPanel<WinPanel>("", "TS", camp, GetSelfMoney(Moneys));
@@ -1041,7 +1042,7 @@ public class MultiBattle : MonoBehaviour
             username.text = "<空位>";
             Image headImage = perfab.Find("Head").GetComponent<Image>();
             headImage.overrideSprite = null;
-            perfab.GetComponent<Image>().color = new Vector4(120, 120, 120, 0.5f);
+            perfab.GetComponent<Image>().color = new Vector4(120 / 255f, 120 / 255f, 120 / 255f, 0.5f);
         }
         int start = 0;
         ProtocoByte data = (ProtocoByte)pro;
@@ -1255,7 +1256,7 @@ public class MultiBattle : MonoBehaviour
         }
         else
         {
-            if (pc.player.playerCamp == Player.PlayerCamp.Red)
+            if (pc.player.playerCamp == Player.PlayerCamp.Blue)
             {
                 ShowInfo.color = Color.red;
                 ShowInfo.text = "目标点正遭受攻击";

@@ -802,7 +802,8 @@ public class Player : MonoBehaviour
         if (playerTypep == PlayerType.N1)
         {
             //按下开始蓄力
-            m_Fired = false;
+            // Within the cooldown since the last shot the flag stays set, so no charge starts.
+            m_Fired = Time.time - N1LastFireTimer < N1Firebetwwen;
         }
         else if (playerTypep == PlayerType.N2)
         {
@@ -1002,6 +1003,7 @@ public class Player : MonoBehaviour
     public void DrawKill()
     {
         this.killtme = Time.time;
+        audioMar.PlayOneShot(Resources.Load<AudioClip>("Audio/Player/Kill"));
 
     }
     /*---击杀技能---*/
@@ -1039,10 +1041,8 @@ public class Player : MonoBehaviour
         if (Time.time - killtme < 3)
         {
             // OnGUI can run several times a frame, so for three seconds after a kill this draws
-            // the banner and starts the kill sound on every call.
+            // the banner on every call.
             Rect dis = new Rect((Screen.width / 2 - kill.width / 2), 20, kill.width, kill.height);
-            // Resources.Load runs on each call.
-            audioMar.PlayOneShot(Resources.Load<AudioClip>("Audio/Player/Kill"));
             GUI.DrawTexture(dis, kill);
 
         }
@@ -1768,6 +1768,9 @@ public class Player : MonoBehaviour
         FireObj.gameObject.SetActive(false);
         isNuclear = false;
         isCanAddAmmo = true;
+        isJump = false;
+        isSheid = false;
+        SheidObj.GetComponent<SheidSkill>().Unuse();
 
         
         if (playerTypep == PlayerType.N1)

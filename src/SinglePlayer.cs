@@ -125,12 +125,15 @@ public class SinglePlayer : MonoBehaviour
 
     private void Fire()
     {
+        if (bulletNum <= 0)
+        {
+            return;
+        }
         m_Fired = true;
         FireObj.gameObject.SetActive(true);
         // Turns FireObj by a random 0–45 degrees on every shot. The turns add up over successive
         // shots.
         FireObj.gameObject.transform.Rotate(transform.up * UnityEngine.Random.Range(0f, 45f));
-        // Clamped at zero, so further shots leave the display at 0.
         bulletNum = System.Math.Max(bulletNum - 1, 0);
         AmmoCountShow(bulletNum);
 
@@ -491,8 +494,8 @@ public class SinglePlayer : MonoBehaviour
 
 
 
-        // Subscribed on enable; OnDestroy removes the handlers so a destroyed tank is no longer
-        // called.
+        // Subscribed on enable; OnDisable and OnDestroy remove the handlers so a hidden or
+        // destroyed tank is no longer called.
         EasyJoystick.On_JoystickMove += OnJoystickMove;
         EasyJoystick.On_JoystickMoveEnd += OnJoystickMoveEnd;
 
@@ -503,7 +506,7 @@ public class SinglePlayer : MonoBehaviour
         }
     }
 
-    void Disable()
+    void OnDisable()
     {
         EasyJoystick.On_JoystickMove -= OnJoystickMove;
         EasyJoystick.On_JoystickMoveEnd -= OnJoystickMoveEnd;

@@ -7,10 +7,10 @@ public class Wall : MonoBehaviour {
 
     public int Count=2;
     /// <summary>
-    /// Destroyed on the Count-th bullet hit (2 by default). isSend stops further counting once
-    /// destruction has been requested.
+    /// Destroyed on the Count-th bullet hit (2 by default); a shell hits through its trigger.
+    /// isSend stops further counting once destruction has been requested.
     /// </summary>
-    void OnCollisionEnter(Collision o)
+    void OnTriggerEnter(Collider o)
     {
         if(isSend)
         {

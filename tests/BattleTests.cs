@@ -57,11 +57,14 @@ public class BattleTests
             Play.Do("button Fire down", "wait 0.4", "button Fire up");
             Assert.Single(GameObject.FindGameObjectsWithTag("Bullet"));
             Assert.Contains("alice1/UI/AmmoInfo: Text \"29\"", Play.Screen);
-            Play.Do("button Fire down", "wait 0.6", "button Fire up");
-            Assert.Equal(3, GameObject.FindGameObjectsWithTag("Bullet").Length);
+            // A press within the 0.8 s cooldown fires nothing.
+            Play.Do("button Fire down", "wait 0.4", "button Fire up");
+            Assert.Single(GameObject.FindGameObjectsWithTag("Bullet"));
+            Play.Do("wait 3", "button Fire down", "wait 0.6", "button Fire up");
+            Assert.Equal(2, GameObject.FindGameObjectsWithTag("Bullet").Length);
             Assert.Contains("alice1/UI/AmmoInfo: Text \"27\"", Play.Screen);
-            Play.Do("button Fire down", "wait 1");
-            Assert.Equal(6, GameObject.FindGameObjectsWithTag("Bullet").Length);
+            Play.Do("wait 3", "button Fire down", "wait 1");
+            Assert.Equal(3, GameObject.FindGameObjectsWithTag("Bullet").Length);
             Assert.Contains("alice1/UI/AmmoInfo: Text \"24\"", Play.Screen);
             Play.Do("button Fire up", "wait 3");
             bobby.Do("button Fire down", "wait 1");
@@ -163,6 +166,8 @@ public class BattleTests
             Assert.Contains("WinTeam/ContentText: Text \"胜利\"", screen);
             Assert.Contains("BattleInfo/ContentText: Text \"你的气场太强了，对面已经被你吓跑了\"", screen);
             Assert.Null(GameObject.FindGameObjectWithTag("Map_Main"));
+            Play.Do("key Escape", "wait 0.1", "key Escape");
+            Assert.DoesNotContain("Android_Pause", Play.Screen);
         }
         server.Stop();
     }

@@ -21,7 +21,7 @@ public class ContactTests
             string bullet = Shoot();
             Play.Do("touch " + bullet + " alice1 enter");
             Play.Tank("bobby1").playerCamp = Player.PlayerCamp.Red;
-            Play.Do("touch " + bullet + " bobby1 enter", "wait 0.5");
+            Play.Do("touch " + bullet + " bobby1 enter", "wait 0.8");
             Assert.Equal(100f, Play.Tank("bobby1").hp);
             Play.Tank("bobby1").playerCamp = Player.PlayerCamp.Blue;
             bullet = Shoot();
@@ -49,7 +49,11 @@ public class ContactTests
         {
             for (int i = 0; i < 4; i++)
             {
-                bobby.Do("button Fire down", "wait 0.4", "button Fire up", "touch Bullet(Clone) alice1 enter", "wait 0.2");
+                if (i == 3)
+                {
+                    Play.Do("touch JumpItem alice1 enter", "click SkillIco");
+                }
+                bobby.Do("button Fire down", "wait 0.4", "button Fire up", "touch Bullet(Clone) alice1 enter", "wait 0.8");
             }
             Assert.True(Play.Until(() => Play.Tank("alice1").hp <= 0));
             Assert.False(GameObject.Find("Fire").GetComponent<EasyButton>().enable);
@@ -68,6 +72,9 @@ public class ContactTests
             Assert.DoesNotContain("DiePanel", Play.Screen);
             Assert.Contains("alice1/UI/AmmoInfo: Text \"30\"", Play.Screen);
             Assert.True(GameObject.Find("Fire").GetComponent<EasyButton>().enable);
+            SkillSystem._instance.Init(Skill.Jump);
+            Play.Do("click SkillIco");
+            Assert.True(Play.Tank("alice1").PlaneObj.activeSelf);
         }
         server.Stop();
     }
@@ -104,11 +111,15 @@ public class ContactTests
         var bobby = Play.Fight(0, out var server, 60, null, 1.5f);
         using (bobby)
         {
+            bobby.Do("button Fire down", "wait 0.4", "button Fire up", "touch Bullet(Clone) RedBoss(Clone) enter");
+            Assert.Contains("ShowInfo: Text \"目标点正遭受攻击\"", Play.WaitFor("目标点正遭受攻击"));
+            Play.Do("wait 3");
             Play.Do("touch " + Shoot() + " BlueBoss(Clone) enter");
             Assert.Contains("ShowInfo: Text \"正中目标点\"", Play.WaitFor("正中目标点"));
             Assert.True(Play.Until(() => GameObject.Find("BlueBoss(Clone)").GetComponent<BlueBoss>().hpSlider.value < 1f));
             Assert.Contains("ShowInfo: Text \"目标点正遭受攻击\"", bobby.WaitFor("目标点正遭受攻击"));
-            Play.Do("wait 2.5", "touch " + Shoot() + " BlueBoss(Clone) enter");
+            Play.Do("wait 2.5");
+            Play.Do("touch " + Shoot() + " BlueBoss(Clone) enter");
             Assert.Contains("WinTeam/ContentText: Text \"胜利\"", Play.WaitFor("坚持住了"));
             Assert.Contains("BattleInfo/ContentText: Text \"你们的目标点消失了\"", bobby.WaitFor("消失了"));
         }

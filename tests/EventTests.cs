@@ -9,11 +9,14 @@ public class EventTests
         var bobby = Play.Fight(0, out var server);
         using (bobby)
         {
+            bobby.Do("touch SheidItem bobby1 enter", "click SkillIco");
+            Assert.True(Play.Until(() => Play.Tank("bobby1").isSheid));
             Play.Do("touch Abyss bobby1 enter");
             Assert.True(Play.Until(() => Play.Tank("bobby1").hp <= 0));
             Assert.Equal(1, GameMgr.game.killNum);
             Assert.DoesNotContain("SkillIco", Play.Screen);
             Assert.True(Play.Until(() => Play.Tank("bobby1").hp == 100f));
+            Assert.False(Play.Tank("bobby1").isSheid);
             Play.Do("touch Abyss bobby1 enter");
             Assert.True(Play.Until(() => Play.Tank("bobby1").hp <= 0));
             Assert.Equal(2, GameMgr.game.killNum);
@@ -102,7 +105,7 @@ public class EventTests
             Assert.Equal(13, Play.Tank("bobby1").Meshs[0].layer);
             for (int i = 0; i < 2; i++)
             {
-                Play.Do("button Fire down", "wait 0.4", "button Fire up", "collide Wall Bullet(Clone) enter");
+                Play.Do("button Fire down", "wait 0.4", "button Fire up", "touch Wall Bullet(Clone) enter");
                 Assert.Equal(i == 0, GameObject.Find("Wall") != null);
             }
             Play.Do("touch Abyss bobby1 enter");

@@ -43,6 +43,8 @@ public class SceneTests
         Assert.InRange(tank.position.z, 4.9f, 5.2f);
         Play.Do("axis Horizontal 1", "wait 0.75", "axis Horizontal 0");
         Assert.InRange(tank.eulerAngles.y, 89f, 95f);
+        tank.gameObject.SetActive(false);
+        tank.gameObject.SetActive(true);
         Play.Do("joystick MoveButton 0 -1", "wait 1", "joystick MoveButton end");
         Assert.InRange(tank.eulerAngles.y, 179f, 181f);
         Assert.InRange(tank.position.z, -0.2f, 0.2f);
@@ -61,6 +63,8 @@ public class SceneTests
         }
         Play.Do("wait 0.1");
         Assert.Contains("SinglePlayer/UI/Info: Text \"子弹告急!\"", Play.Screen);
+        Play.Do("wait 3.1", "button Fire up");
+        Assert.Null(GameObject.Find("Bullet(Clone)"));
         EasyButton jump = GameObject.Find("Jump").GetComponent<EasyButton>();
         Play.Do("button Jump down");
         Assert.False(jump.isActivated);
