@@ -105,7 +105,7 @@ public class EventTests
             Assert.Equal(13, Play.Tank("bobby1").Meshs[0].layer);
             for (int i = 0; i < 2; i++)
             {
-                Play.Do("button Fire down", "wait 0.4", "button Fire up", "touch Wall Bullet(Clone) enter");
+                Play.Do("button Fire down", "wait 0.4", "button Fire up", "touch Wall Bullet(Clone) enter", "wait 0.8");
                 Assert.Equal(i == 0, GameObject.Find("Wall") != null);
             }
             Play.Do("touch Abyss bobby1 enter");
