@@ -77,6 +77,7 @@ public class LoginPanel : PanelBase
             if (!NetMgr.connetion.Conect(host, port))
             {
                 PanelMgr.instance.OpenPanel<TipPanel>("", "无法连接服务器···");
+                return;
             }
         }
         ProtocoByte protocol = new ProtocoByte();

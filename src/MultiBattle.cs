@@ -1571,6 +1571,7 @@ public class MultiBattle : MonoBehaviour
         else
         {
             PanelMgr.instance.OpenPanel<TipPanel>("", "操作失败");
+            return;
         }
         auidoManager.StopGameMusic();
         auidoManager.PlayLobbyMusic();

@@ -120,6 +120,7 @@ public class Player : MonoBehaviour
     private EasyButton SwordEasyButton;
 
     private bool buseBigTank;
+    private int bigTankTimes;
     //护盾
     public GameObject SheidObj;
 
@@ -1629,15 +1630,17 @@ public class Player : MonoBehaviour
     {
         BigTankSkillObj.SetActive(true);
         buseBigTank = true;
-        // Giant form always ends 4 seconds after the server echo. Calling it again starts another
-        // timer without cancelling the first.
-        StartCoroutine(NetSmallTank());
+        // Giant form ends 4 seconds after the latest server echo; an earlier timer leaves it on.
+        StartCoroutine(NetSmallTank(++bigTankTimes));
     }
 
-    IEnumerator NetSmallTank()
+    IEnumerator NetSmallTank(int times)
     {
         yield return new WaitForSeconds(4f);
-        SmallTank();
+        if (times == bigTankTimes)
+        {
+            SmallTank();
+        }
     }
 
     /*--剑攻击--*/
