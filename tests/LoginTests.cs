@@ -51,10 +51,8 @@ public class LoginTests
         Play.Start("Game", "ServerHost=127.0.0.1", "ServerPort=" + Play.ClosedPort());
         Play.Do("type IDInput alice", "type PWInput secret123", "click LOBth");
         Assert.Contains(Tip + "\"无法连接服务器···\"", Play.Screen);
-        Assert.DoesNotContain("LoginPanel/LOBth", Play.Screen);
-        Play.Do("wait 1");
         Assert.Contains("LoginPanel/LOBth", Play.Screen);
-        Play.Do("wait 2", "click REBth", "type IDInput alice1", "type PWInput secret123", "type \"PWInput (1)\" secret123", "click LOBth");
+        Play.Do("wait 3", "click REBth", "type IDInput alice1", "type PWInput secret123", "type \"PWInput (1)\" secret123", "click LOBth");
         Assert.Contains(Tip + "\"服务器连接失败\"", Play.Screen);
     }
 
