@@ -54,7 +54,7 @@ public class Map : MonoBehaviour {
     /// </summary>
     public void SpawnNuclear(int index)
     {
-        GameObject nu = Instantiate(NuclearPrefabs, NuclearPos[index].transform.position, Quaternion.identity) as GameObject;
+        GameObject nu = Instantiate(NuclearPrefabs, NuclearPos[index].transform.position, Quaternion.identity);
         nu.transform.parent = this.gameObject.transform;
     }
 
@@ -79,7 +79,7 @@ public class Map : MonoBehaviour {
 
     public void SpawnAmmoFactory(int index)
     {
-        GameObject fac = Instantiate(AmmoFactoryPrefabs, DateAmmoPos[index].transform.position, Quaternion.identity) as GameObject;
+        GameObject fac = Instantiate(AmmoFactoryPrefabs, DateAmmoPos[index].transform.position, Quaternion.identity);
         fac.transform.parent = this.gameObject.transform;
     }
 
@@ -105,10 +105,10 @@ public class Map : MonoBehaviour {
     /// </summary>
     public void DoSunSomething(int index1,int index2)
     {
-        GameObject nu1 = Instantiate(SunPrefabs, SunPos[index1].transform.position, Quaternion.identity) as GameObject;
+        GameObject nu1 = Instantiate(SunPrefabs, SunPos[index1].transform.position, Quaternion.identity);
         nu1.transform.parent = this.gameObject.transform;
 
-        GameObject nu2 = Instantiate(SunPrefabs, SunPos[index2].transform.position, Quaternion.identity) as GameObject;
+        GameObject nu2 = Instantiate(SunPrefabs, SunPos[index2].transform.position, Quaternion.identity);
         nu2.transform.parent = this.gameObject.transform;
     }
 	

@@ -6,7 +6,7 @@ public class MiniCamera : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		came =  GetComponent<Camera>();
-		float v = (float)Screen.width / (float)Screen.height;
+		float v = (float)Screen.width / Screen.height;
 		// Width and height both use the aspect ratio: 1920x1080 gives about 1.78 for each.
 		came.rect = new Rect(0,0,v,v);
 	}

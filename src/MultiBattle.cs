@@ -276,7 +276,7 @@ public class MultiBattle : MonoBehaviour
         {
             map = Resources.Load("Maps/Main7") as GameObject;
         }
-        mapTemps = GameObject.Instantiate(map) as GameObject;
+        mapTemps = GameObject.Instantiate(map);
         mapTemps.transform.position = new Vector3(0, 0, 0);
         auidoManager.StopPlayLobbyMusic();
         auidoManager.PlayGameMusic();

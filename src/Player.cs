@@ -949,7 +949,7 @@ public class Player : MonoBehaviour
             //核弹隐藏
             nuclaerSphere.gameObject.SetActive(false);
             HpSlider.value = hp / MaxHp;
-            GameObject des = Instantiate(destoryEffect, transform.position, transform.rotation) as GameObject;
+            Instantiate(destoryEffect, transform.position, transform.rotation);
 
 
             if (attTank != null)

@@ -11,8 +11,7 @@ public class Protoco
     //编码
     public virtual byte[] Encode()
     {
-        byte[] nilByte = new byte[0];
-        return nilByte;
+        return new byte[0];
     }
     //解析协议名
     public virtual string GetName()

@@ -40,7 +40,7 @@ public class ProtocoByte : Protoco
         }
         for (int i = 0; i < byte_.Length; i++)
         {
-            int b = (int)byte_[i];
+            int b = byte_[i];
             dec += b.ToString() + " ";
         }
         return dec;

@@ -91,11 +91,11 @@ public class RankingPanel : PanelBase
         peopleNum.text = "名次:  " + (i + 1);
         if (lost == 0)
         {
-            peopleSorce.text = "胜负比:   " + float.Parse(win.ToString()).ToString("f2");
+            peopleSorce.text = "胜负比:   " + win.ToString("f2");
         }
         else
         {
-            peopleSorce.text = "胜负比:   " + (float.Parse(win.ToString()) / float.Parse(lost.ToString())).ToString("f2");
+            peopleSorce.text = "胜负比:   " + ((float)win / lost).ToString("f2");
         }
 
 
@@ -118,11 +118,11 @@ public class RankingPanel : PanelBase
         idText.text = "姓名:" + GameMgr.game.id;
         if (lost == 0)
         {
-            rankingText.text = "胜负比:" + float.Parse(win.ToString()).ToString("f2");
+            rankingText.text = "胜负比:" + win.ToString("f2");
         }
         else
         {
-            rankingText.text = "胜负比:" + (float.Parse(win.ToString()) / float.Parse(lost.ToString())).ToString("f2");
+            rankingText.text = "胜负比:" + ((float)win / lost).ToString("f2");
         }
 
     }

@@ -71,10 +71,9 @@ public class RoomList : PanelBase
             string mode = protocoByte.GetString(start,ref start);
             CreatRoom(i,num,status,mode);
         }
-        int Co = count;
         // Content height is rows times (row height plus spacing), e.g. 3 rows of height 180 with
         // spacing 6 give 558.
-        cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, Co * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
+        cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, count * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
     }
     public void ClearRoom()
     {

@@ -145,7 +145,7 @@ public class SinglePlayer : MonoBehaviour
             audioMar.Play();
         }
 
-        GameObject bullObjTemp = GameObject.Instantiate(bullet, FirePos.position, FirePos.rotation) as GameObject;
+        GameObject bullObjTemp = GameObject.Instantiate(bullet, FirePos.position, FirePos.rotation);
 
         _Bullet bulletComp = bullObjTemp.GetComponent<_Bullet>();
         if (bulletComp != null)
@@ -461,7 +461,7 @@ public class SinglePlayer : MonoBehaviour
 
         GameObject bullObjTemp = null;
 
-        bullObjTemp = GameObject.Instantiate(bullet, FirePos.position, FirePos.rotation) as GameObject;
+        bullObjTemp = GameObject.Instantiate(bullet, FirePos.position, FirePos.rotation);
 
         _Bullet debugBullet = bullObjTemp.GetComponent<_Bullet>();
         if (debugBullet != null)
