@@ -28,7 +28,7 @@ public class CameFollow : MonoBehaviour
   /// <summary>
   /// Reuses the offset captured in SetTarget, so SetTarget must have run first.
   /// </summary>
-  public void folllow()
+  public void Follow()
   {
     this.transform.position = target.position + distance;
     this.transform.LookAt(target.transform);
@@ -41,7 +41,7 @@ public class CameFollow : MonoBehaviour
     m_transsform = transform;
     target = player.transform;
     // The target must have a child named "CameFollowPos". Snapping to it and then unparenting
-    // records that child's world offset, which folllow keeps.
+    // records that child's world offset, which Follow keeps.
     this.transform.parent = target.Find("CameFollowPos").transform;
     this.transform.localPosition = new Vector3(0, 0, 0);
     this.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -57,7 +57,7 @@ public class CameFollow : MonoBehaviour
     transform.parent = null;
   }
 
-  public void SetCullTask(int layer)
+  public void SetCullMask(int layer)
   {
     // Renders every layer except the given one; layer 13 clears only bit 13.
     camera.cullingMask = ~(1 << layer);

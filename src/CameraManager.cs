@@ -23,7 +23,7 @@ public class CameraManager : MonoBehaviour
         if (CanUse && target)
         {
             
-            freeLookCam.folllow();
+            freeLookCam.Follow();
             // Hides the skill icon while the followed player's hp is zero or below.
             if(player.hp <=0&& player!=null)
             {
@@ -35,11 +35,11 @@ public class CameraManager : MonoBehaviour
         // SetTarget sets, on the next physics step.
         if (player.playerCamp == Player.PlayerCamp.Red)
         {
-            freeLookCam.SetCullTask(13);
+            freeLookCam.SetCullMask(13);
         }
         else
         {
-            freeLookCam.SetCullTask(12);
+            freeLookCam.SetCullMask(12);
         }
     }
 

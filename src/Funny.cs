@@ -2,7 +2,7 @@ using UnityEngine;
 
 public abstract class Funny : MonoBehaviour {
 
-    public virtual void TODO()
+    public virtual void DoSomething()
     { 
     
     }

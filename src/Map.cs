@@ -54,8 +54,8 @@ public class Map : MonoBehaviour {
     /// </summary>
     public void SpawnNuclear(int index)
     {
-        GameObject nu = Instantiate(NuclearPrefabs, NuclearPos[index].transform.position, Quaternion.identity);
-        nu.transform.parent = this.gameObject.transform;
+        GameObject nuclear = Instantiate(NuclearPrefabs, NuclearPos[index].transform.position, Quaternion.identity);
+        nuclear.transform.parent = this.gameObject.transform;
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ public class Map : MonoBehaviour {
         {
             foreach (var t in Funnys)
             {
-                t.TODO();
+                t.DoSomething();
             }
             FunnyTime = 0;
         }
@@ -105,11 +105,11 @@ public class Map : MonoBehaviour {
     /// </summary>
     public void DoSunSomething(int index1,int index2)
     {
-        GameObject nu1 = Instantiate(SunPrefabs, SunPos[index1].transform.position, Quaternion.identity);
-        nu1.transform.parent = this.gameObject.transform;
+        GameObject sun1 = Instantiate(SunPrefabs, SunPos[index1].transform.position, Quaternion.identity);
+        sun1.transform.parent = this.gameObject.transform;
 
-        GameObject nu2 = Instantiate(SunPrefabs, SunPos[index2].transform.position, Quaternion.identity);
-        nu2.transform.parent = this.gameObject.transform;
+        GameObject sun2 = Instantiate(SunPrefabs, SunPos[index2].transform.position, Quaternion.identity);
+        sun2.transform.parent = this.gameObject.transform;
     }
 	
 	

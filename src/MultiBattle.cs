@@ -1342,30 +1342,30 @@ public class MultiBattle : MonoBehaviour
     /// <param name="id">玩家ID</param>
     /// <param name="team">队伍编号1和2</param>
     /// <param name="spawnPos">出生的方位：左上 右上 左下 右下</param>
-    /// <param name="sawpID">出生的具体位置</param>
-    public void CreatPlayer(string id, int team, int spawnPos, int sawpID, int modelindex, int hatindex, GameObject maptemp)
+    /// <param name="spawnID">出生的具体位置</param>
+    public void CreatPlayer(string id, int team, int spawnPos, int spawnID, int modelindex, int mapIndex, GameObject mapTemp)
     {
         if (id == GameMgr.game.id)
         {
             Android_Controller.SetActive(true);
         }
-        Map mapCom = maptemp.GetComponent<Map>();
+        Map mapCom = mapTemp.GetComponent<Map>();
         GameObject obj = null;
         Transform spawn = null;
         //根据team判断场景组般的Spawn列表 这里暂时是1红2蓝
         if (team == 1)
         {
-            Transform selectRedSawn = mapCom.RedSpawnTransform;
-            Transform SpawnPosLoacl = selectRedSawn.GetChild(spawnPos);
-            spawn = SpawnPosLoacl.GetChild(sawpID);
+            Transform selectRedSpawn = mapCom.RedSpawnTransform;
+            Transform SpawnPosLocal = selectRedSpawn.GetChild(spawnPos);
+            spawn = SpawnPosLocal.GetChild(spawnID);
             obj = GameObject.Instantiate(RedplayerPerfab[modelindex], spawn.position, Quaternion.identity);
 
         }
         else
         {
-            Transform selectBlueSawn = mapCom.BlueSpawnTransform;
-            Transform SpawnPosLoacl = selectBlueSawn.GetChild(spawnPos);
-            spawn = SpawnPosLoacl.GetChild(sawpID);
+            Transform selectBlueSpawn = mapCom.BlueSpawnTransform;
+            Transform SpawnPosLocal = selectBlueSpawn.GetChild(spawnPos);
+            spawn = SpawnPosLocal.GetChild(spawnID);
             obj = GameObject.Instantiate(BlueplayerPerfab[modelindex], spawn.position, Quaternion.identity);
         }
 

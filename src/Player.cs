@@ -779,8 +779,8 @@ public class Player : MonoBehaviour
     void Turn()
     {
         // 实现水平转动
-        float te = Input.GetAxis("Horizontal") * 120f * Time.deltaTime;
-        Quaternion rota = Quaternion.Euler(0f, te, 0f);
+        float turn = Input.GetAxis("Horizontal") * 120f * Time.deltaTime;
+        Quaternion rota = Quaternion.Euler(0f, turn, 0f);
         rigi.MoveRotation(rigi.rotation * rota);
     }
 

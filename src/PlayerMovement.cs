@@ -125,7 +125,7 @@ public class PlayerMovement : MonoBehaviour
     /// <summary>
     /// 被攻击
     /// </summary>
-    public void BeAttack(float des, GameObject firPlayer)
+    public void BeAttack(float damage, GameObject firePlayer)
     {
         // A dead unit ignores further hits, so the wreck effect and the kill notice happen only
         // once.
@@ -135,7 +135,7 @@ public class PlayerMovement : MonoBehaviour
         }
         if (curHp > 0f)
         {
-            curHp -= des;
+            curHp -= damage;
         }
 
         if (curHp <= 0f)
@@ -150,15 +150,15 @@ public class PlayerMovement : MonoBehaviour
             // Setting none stops this unit's input and its kill icon.
             ctrlayer = CtrlPlayer.none;
 
-            if (firPlayer != null)
+            if (firePlayer != null)
             {
-                PlayerMovement plyer = firPlayer.GetComponent<PlayerMovement>();
-                if (plyer != null)
+                PlayerMovement killer = firePlayer.GetComponent<PlayerMovement>();
+                if (killer != null)
                 {
                     // Only a player-controlled killer gets the kill icon.
-                    if (plyer.ctrlayer == CtrlPlayer.player)
+                    if (killer.ctrlayer == CtrlPlayer.player)
                     { 
-                        plyer.killDraw();
+                        killer.killDraw();
                     }
                 }
             }

@@ -51,23 +51,23 @@ public class RankingPanel : PanelBase
 
     public void GetRankingList(Protoco pro)
     {
-        ClearRoom();
+        ClearRank();
         ProtocoByte protoco = (ProtocoByte)pro;
         int index = 0;
         string name = protoco.GetString(index, ref index);
         int SumNum = protoco.GetInt(index, ref index);
         for (int i = 0; i < SumNum; i++)
         {
-            string tanku1 = protoco.GetString(index, ref index);
-            int tanku1Win = protoco.GetInt(index, ref index);
-            int tanku1Lost = protoco.GetInt(index, ref index);
-            CreatRoom(i, tanku1, tanku1Win, tanku1Lost);
+            string playerName = protoco.GetString(index, ref index);
+            int win = protoco.GetInt(index, ref index);
+            int lost = protoco.GetInt(index, ref index);
+            CreatRank(i, playerName, win, lost);
         }
         int count = cont.childCount;
         Vector2 size = cont.GetComponent<RectTransform>().sizeDelta;
         cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, count * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
     }
-    public void ClearRoom()
+    public void ClearRank()
     {
         for (int i = 0; i < cont.childCount; i++)
         {
@@ -75,18 +75,18 @@ public class RankingPanel : PanelBase
                 GameObject.Destroy(cont.GetChild(i).gameObject);
         }
     }
-    public void CreatRoom(int i, string name, int win, int lost)
+    public void CreatRank(int i, string name, int win, int lost)
     {
 
-        GameObject joinRoom = GameObject.Instantiate(roomPrefabs);
-        joinRoom.transform.SetParent(cont);
-        joinRoom.GetComponent<Transform>().localScale = new Vector3(1, 1, 1);
-        joinRoom.SetActive(true);
-        joinRoom.GetComponent<Transform>().position = new Vector3(0, (i + 1) * 186);
-        Transform joinRoomTrans = joinRoom.transform;
-        Text peopleName = joinRoomTrans.Find("peopleName").GetComponent<Text>();
-        Text peopleNum = joinRoomTrans.Find("peopleNum").GetComponent<Text>();
-        Text peopleSorce = joinRoomTrans.Find("peopleSorce").GetComponent<Text>();
+        GameObject rank = GameObject.Instantiate(roomPrefabs);
+        rank.transform.SetParent(cont);
+        rank.GetComponent<Transform>().localScale = new Vector3(1, 1, 1);
+        rank.SetActive(true);
+        rank.GetComponent<Transform>().position = new Vector3(0, (i + 1) * 186);
+        Transform rankTrans = rank.transform;
+        Text peopleName = rankTrans.Find("peopleName").GetComponent<Text>();
+        Text peopleNum = rankTrans.Find("peopleNum").GetComponent<Text>();
+        Text peopleSorce = rankTrans.Find("peopleSorce").GetComponent<Text>();
         peopleName.text = "姓名:  " + name;
         peopleNum.text = "名次:  " + (i + 1);
         if (lost == 0)

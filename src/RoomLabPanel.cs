@@ -188,7 +188,7 @@ public class RoomLabPanel:PanelBase
     }
     public  void Refesh()
     {
-        PanelMgr.instance.OpenPanel<BridPanel>(string.Empty, string.Empty);
+        PanelMgr.instance.OpenPanel<BirdPanel>(string.Empty, string.Empty);
         Close();
     }
     public void NewClick()

@@ -289,14 +289,14 @@ public class SinglePlayer : MonoBehaviour
         if (hp <= 0)
         {
             HpSlider.value = hp / MaxHp;
-            GameObject destoryObj = Instantiate(destoryEffect, transform.position, transform.rotation);
+            Instantiate(destoryEffect, transform.position, transform.rotation);
             if (attTank != null)
             {
-                Player pla = attTank.GetComponent<Player>();
-                if (pla != null)
+                Player killer = attTank.GetComponent<Player>();
+                if (killer != null)
                 {
                     // Only a killer carrying a Player component gets the kill notice.
-                    pla.DrawKill();
+                    killer.DrawKill();
 
                 }
             }

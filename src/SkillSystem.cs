@@ -19,7 +19,7 @@ public class SkillSystem : MonoBehaviour
     public Skill skillType;
     int skillRemain;
 
-    int num;
+    int useNum;
 
     [HideInInspector]
     public Player player;
@@ -85,38 +85,38 @@ public class SkillSystem : MonoBehaviour
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Speed");
 
                             // Use counts per skill: MulFire 2, Obstancle 1, all others 3.
-                            num = 3;
+                            useNum = 3;
                             break;
                         case Skill.MulFire:
 
-                            num = 2;
+                            useNum = 2;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/BigTank");
 
                             break;
                         case Skill.Bigger:
-                            num = 3;
+                            useNum = 3;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Eye");
 
                             break;
                         case Skill.Jump:
 
-                            num = 3;
+                            useNum = 3;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Jump");
 
                             break;
                         case Skill.Obstancle:
-                            num = 1;
+                            useNum = 1;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Obstancle");
 
                             break;
                         case Skill.Sheid:
-                            num = 3;
+                            useNum = 3;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Sheid");
 
                             break;
                         case Skill.Landmine:
 
-                            num = 3;
+                            useNum = 3;
                             (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = Resources.Load<Sprite>("Item/UI/Mine");
 
                             break;
@@ -143,7 +143,7 @@ public class SkillSystem : MonoBehaviour
         SkillIco.GetComponentInChildren<Text>().text = string.Empty;
         (SkillIco.transform.Find("Ima")).GetComponent<Image>().sprite = null;
         SkillIco.gameObject.SetActive(false);
-        num = 0;
+        useNum = 0;
         SkillISlider.gameObject.SetActive(false);
         SkillISlider.GetComponent<Slider>().value = 1f;
         SkillIco.GetComponentInChildren<Text>().color = Color.white;
@@ -161,7 +161,7 @@ public class SkillSystem : MonoBehaviour
         else
         {
             // Hiding here leaves CanUse at 1; only ReInit frees the slot for Init.
-            if (num > 0)
+            if (useNum > 0)
             {
                 SkillIco.gameObject.SetActive(true);
             }
@@ -173,25 +173,25 @@ public class SkillSystem : MonoBehaviour
             switch (skillType)
             {
                 case Skill.AddSpeed:
-                    SkillIco.GetComponentInChildren<Text>().text = "加速" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "加速" + "x" + useNum;
                     break;
                 case Skill.MulFire:
-                    SkillIco.GetComponentInChildren<Text>().text = "变身" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "变身" + "x" + useNum;
                     break;
                 case Skill.Bigger:
-                    SkillIco.GetComponentInChildren<Text>().text = "视野" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "视野" + "x" + useNum;
                     break;
                 case Skill.Jump:
-                    SkillIco.GetComponentInChildren<Text>().text = "跳跃" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "跳跃" + "x" + useNum;
                     break;
                 case Skill.Obstancle:
-                    SkillIco.GetComponentInChildren<Text>().text = "雪人" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "雪人" + "x" + useNum;
                     break;
                 case Skill.Sheid:
-                    SkillIco.GetComponentInChildren<Text>().text = "盾牌" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "盾牌" + "x" + useNum;
                     break;
                 case Skill.Landmine:
-                    SkillIco.GetComponentInChildren<Text>().text = "火堆" + "x" + num;
+                    SkillIco.GetComponentInChildren<Text>().text = "火堆" + "x" + useNum;
                     break;
                 case Skill.Nuclear:
                     break;
@@ -217,7 +217,7 @@ public class SkillSystem : MonoBehaviour
         }
         else
         {
-            if (num > 0)
+            if (useNum > 0)
             {
 
 
@@ -230,7 +230,7 @@ public class SkillSystem : MonoBehaviour
                     isCanUse = false;
                     // The count drops before the effect runs, so ShowInfo shows the uses that
                     // remain.
-                    num--;
+                    useNum--;
                     switch (skillType)
                     {
                         case Skill.AddSpeed:

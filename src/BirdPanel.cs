@@ -7,7 +7,7 @@ using UnityEngine.Events;
 /// Help panel with four tabs that show one sub-panel each, and six buttons that open the help
 /// pages.
 /// </summary>
-public class BridPanel : PanelBase
+public class BirdPanel : PanelBase
 {
     private Toggle commandTog;
     private Toggle graphicsTog;
