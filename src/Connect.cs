@@ -88,7 +88,7 @@ public class Connect
             }
             else if (error == SocketError.ConnectionReset)
             {
-                MultiBattle.instance.OpenDisbale();
+                MultiBattle.instance.OpenDisable();
             }
             else
             {

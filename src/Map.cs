@@ -24,8 +24,8 @@ public class Map : MonoBehaviour {
     public int FunnyInterval;
     private int FunnyTime;
 
-    public delegate void HanleFunny();
-    public static event HanleFunny FunnyThing;
+    public delegate void HandleFunny();
+    public static event HandleFunny FunnyThing;
 
 
   

@@ -27,7 +27,7 @@ public class MultiBattle : MonoBehaviour
 
 
     //是否启动游戏 监听pause
-    bool PausIs;
+    bool isPause;
     bool StartGame;
 
     
@@ -122,18 +122,18 @@ public class MultiBattle : MonoBehaviour
 
         if (StartGame)
         {
-            // Escape only acts during a match. PausIs true means the pause button is hidden.
+            // Escape only acts during a match. isPause true means the pause button is hidden.
             if (Input.GetKeyDown(KeyCode.Escape))
             {
-                if (!PausIs)
+                if (!isPause)
                 {
                     Android_Pause.SetActive(false);
-                    PausIs = true;
+                    isPause = true;
                 }
-                else if (PausIs)
+                else if (isPause)
                 {
                     Android_Pause.SetActive(true);
-                    PausIs = false;
+                    isPause = false;
                 }
 
             }
@@ -394,7 +394,7 @@ public class MultiBattle : MonoBehaviour
         //法子生成
         NetMgr.connetion.msd.AddLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.AddLister("Funny", ReciveFunnnyTime);
+        NetMgr.connetion.msd.AddLister("Funny", ReciveFunnyTime);
         //法子
         NetMgr.connetion.msd.AddLister("Sun", ReciveSun);
 
@@ -416,12 +416,12 @@ public class MultiBattle : MonoBehaviour
         StateInfo.gameObject.SetActive(true);
         StateInfo.gameObject.GetComponentInChildren<Text>().color = Color.yellow;
         StateInfo.gameObject.GetComponentInChildren<Text>().text = "星星落下来了";
-        StartCoroutine(WatHideStateInfo());
+        StartCoroutine(WaitHideStateInfo());
 
         mapCom.DoSunSomething(index, index1);
     }
 
-    IEnumerator WatHideStateInfo()
+    IEnumerator WaitHideStateInfo()
     {
         yield return new WaitForSeconds(5);
         StateInfo.gameObject.SetActive(false);
@@ -429,7 +429,7 @@ public class MultiBattle : MonoBehaviour
 
 
     //狂欢
-    public void ReciveFunnnyTime(Protoco pro)
+    public void ReciveFunnyTime(Protoco pro)
     {
         int start = 0;
         ProtocoByte data = (ProtocoByte)pro;
@@ -437,12 +437,12 @@ public class MultiBattle : MonoBehaviour
         FunnyInfo.gameObject.SetActive(true);
         FunnyInfo.gameObject.GetComponentInChildren<Text>().color = Color.cyan;
         FunnyInfo.gameObject.GetComponentInChildren<Text>().text = "Party Time！！";
-        StartCoroutine(WatHideFunnyInfo());
+        StartCoroutine(WaitHideFunnyInfo());
 
         mapCom.DoFunnySomething();
     }
 
-    IEnumerator WatHideFunnyInfo()
+    IEnumerator WaitHideFunnyInfo()
     {
         yield return new WaitForSeconds(4);
         FunnyInfo.gameObject.SetActive(false);
@@ -813,7 +813,7 @@ public class MultiBattle : MonoBehaviour
         //法子生成
         NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnnyTime);
+        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
         //法子
         NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
 
@@ -914,7 +914,7 @@ public class MultiBattle : MonoBehaviour
         //法子生成
         NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnnyTime);
+        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
         //法子
         NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
 
@@ -1559,7 +1559,7 @@ public class MultiBattle : MonoBehaviour
             //法子生成
             NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
             //派对时间
-            NetMgr.connetion.msd.DelLister("Funny", ReciveFunnnyTime);
+            NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
             //法子
             NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
 
@@ -1601,7 +1601,7 @@ public class MultiBattle : MonoBehaviour
     }
 
     //外部调用断开悬链
-    public void OpenDisbale()
+    public void OpenDisable()
     {
         DisableCon = true;
     }

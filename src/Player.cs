@@ -57,7 +57,7 @@ public class Player : MonoBehaviour
     public GameObject destoryEffect;
 
     /*-----获取击杀-----*/
-    private float killtme = float.MinValue;   //初始化一个很低值。确保一开始不出图 
+    private float killTime = float.MinValue;   //初始化一个很低值。确保一开始不出图 
 
     /// <summary>
     /// float.MinValue forces a position send on the first control step.
@@ -1003,7 +1003,7 @@ public class Player : MonoBehaviour
     /*---击杀播放音效---*/
     public void DrawKill()
     {
-        this.killtme = Time.time;
+        this.killTime = Time.time;
         audioMar.PlayOneShot(Resources.Load<AudioClip>("Audio/Player/Kill"));
 
     }
@@ -1039,7 +1039,7 @@ public class Player : MonoBehaviour
 
     public void DrawKillUI()
     {
-        if (Time.time - killtme < 3)
+        if (Time.time - killTime < 3)
         {
             // OnGUI can run several times a frame, so for three seconds after a kill this draws
             // the banner on every call.

@@ -22,7 +22,7 @@ public class PostEffectBase : MonoBehaviour {
     /// </summary>
     protected void CheckResource()
     {
-        bool isSupport = CheckSuppport();
+        bool isSupport = CheckSupport();
         if (!isSupport)
         {
             NoSupport();
@@ -33,7 +33,7 @@ public class PostEffectBase : MonoBehaviour {
     /// <summary>
     /// 不支持图片特效
     /// </summary>
-    protected bool CheckSuppport()
+    protected bool CheckSupport()
     {
         if (SystemInfo.supportsImageEffects == false || SystemInfo.supportsImageEffects == false)
         {

@@ -16,8 +16,8 @@ public class RoomLabPanel:PanelBase
     Button closeBth;
     Button mulBth;
     Button turoBth;
-    Button sorceBth;
-    Button setttingBth;
+    Button scoreBth;
+    Button settingBth;
     Button boardingBth;
     Button aboutBth;
     Button storeBth;
@@ -61,8 +61,8 @@ public class RoomLabPanel:PanelBase
         int rn= UnityEngine.Random.Range(1, 5);
         string type="M" + rn;
         mulBth.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Lab/" + type);
-        sorceBth = skinTrans.Find("Rank_Bth").GetComponent<Button>();
-        setttingBth = skinTrans.Find("Set_Bth").GetComponent<Button>();
+        scoreBth = skinTrans.Find("Rank_Bth").GetComponent<Button>();
+        settingBth = skinTrans.Find("Set_Bth").GetComponent<Button>();
         boardingBth = skinTrans.Find("Boarding_Bth").GetComponent<Button>();
         aboutBth = skinTrans.Find("About_Bth").GetComponent<Button>();
 
@@ -70,8 +70,8 @@ public class RoomLabPanel:PanelBase
         mulBth.onClick.AddListener(NewClick);
 
         closeBth.onClick.AddListener(OnClose);
-        sorceBth.onClick.AddListener(OnSorce);
-        setttingBth.onClick.AddListener(OnSettting);
+        scoreBth.onClick.AddListener(OnScore);
+        settingBth.onClick.AddListener(OnSetting);
         boardingBth.onClick.AddListener(OnBoarding);
         aboutBth.onClick.AddListener(OnAbout);
         storeBth.onClick.AddListener(OnStore);
@@ -230,12 +230,12 @@ public class RoomLabPanel:PanelBase
         Close();
         NetMgr.connetion.Close();
     }
-    public void OnSorce()
+    public void OnScore()
     {
         PanelMgr.instance.OpenPanel<RankingPanel>(string.Empty);
         Close();
     }
-    public void OnSettting()
+    public void OnSetting()
     {
         PanelMgr.instance.OpenPanel<SettingPanel>(string.Empty);
         Close();

@@ -56,16 +56,16 @@ public class RoomPanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
+        Transform skinTrans = skin.transform;
         // Each kick button is bound to a fixed seat number, so KickButtonN must sit under PlayerN.
-        tranform.Find("LowNumber/Player0/KickButton0").GetComponent<Button>().onClick.AddListener(SendKick0);
-        tranform.Find("LowNumber/Player1/KickButton1").GetComponent<Button>().onClick.AddListener(SendKick1);
-        tranform.Find("LowNumber/Player2/KickButton2").GetComponent<Button>().onClick.AddListener(SendKick2);
-        tranform.Find("LowNumber/Player3/KickButton3").GetComponent<Button>().onClick.AddListener(SendKick3);
-        tranform.Find("hightNumber/Player4/KickButton4").GetComponent<Button>().onClick.AddListener(SendKick4);
-        tranform.Find("hightNumber/Player5/KickButton5").GetComponent<Button>().onClick.AddListener(SendKick5);
-        tranform.Find("hightNumber/Player6/KickButton6").GetComponent<Button>().onClick.AddListener(SendKick6);
-        tranform.Find("hightNumber/Player7/KickButton7").GetComponent<Button>().onClick.AddListener(SendKick7);
+        skinTrans.Find("LowNumber/Player0/KickButton0").GetComponent<Button>().onClick.AddListener(SendKick0);
+        skinTrans.Find("LowNumber/Player1/KickButton1").GetComponent<Button>().onClick.AddListener(SendKick1);
+        skinTrans.Find("LowNumber/Player2/KickButton2").GetComponent<Button>().onClick.AddListener(SendKick2);
+        skinTrans.Find("LowNumber/Player3/KickButton3").GetComponent<Button>().onClick.AddListener(SendKick3);
+        skinTrans.Find("hightNumber/Player4/KickButton4").GetComponent<Button>().onClick.AddListener(SendKick4);
+        skinTrans.Find("hightNumber/Player5/KickButton5").GetComponent<Button>().onClick.AddListener(SendKick5);
+        skinTrans.Find("hightNumber/Player6/KickButton6").GetComponent<Button>().onClick.AddListener(SendKick6);
+        skinTrans.Find("hightNumber/Player7/KickButton7").GetComponent<Button>().onClick.AddListener(SendKick7);
 
         // Seats 0-3 live under LowNumber and 4-7 under hightNumber. They are added in index order
         // so perfabs[i] is seat i.
@@ -74,42 +74,42 @@ public class RoomPanel : PanelBase
             string path = "Player" + i;
             Transform playerTransform = null;
             if (i <= 3)
-                playerTransform = tranform.Find("LowNumber/" + path);
+                playerTransform = skinTrans.Find("LowNumber/" + path);
             else
-                playerTransform = tranform.Find("hightNumber/" + path);
+                playerTransform = skinTrans.Find("hightNumber/" + path);
             perfabs.Add(playerTransform);
         }
-        textinput = tranform.Find("Send_IF").GetComponent<InputField>();
-        closeBth = tranform.Find("CloseBth").GetComponent<Button>();
-        startBth = tranform.Find("StartBth").GetComponent<Button>();
-        sendBth = tranform.Find("SendBth").GetComponent<Button>();
-        CanelBth = tranform.Find("CanelBth").GetComponent<Button>();
-        PrepareBth = tranform.Find("PrepareBth").GetComponent<Button>();
+        textinput = skinTrans.Find("Send_IF").GetComponent<InputField>();
+        closeBth = skinTrans.Find("CloseBth").GetComponent<Button>();
+        startBth = skinTrans.Find("StartBth").GetComponent<Button>();
+        sendBth = skinTrans.Find("SendBth").GetComponent<Button>();
+        CanelBth = skinTrans.Find("CanelBth").GetComponent<Button>();
+        PrepareBth = skinTrans.Find("PrepareBth").GetComponent<Button>();
 
         //游戏模式
-        BaseGameToggle = tranform.Find("GameMode/BaseGameToggle").GetComponent<Toggle>();
-        BaseGameToggle.onValueChanged.AddListener(BaseGameModeSettting);
-        JumpGameToggle = tranform.Find("GameMode/JumpGameToggle").GetComponent<Toggle>();
-        JumpGameToggle.onValueChanged.AddListener(JumpGameModeSettting);
-        NewGameToggle = tranform.Find("GameMode/NewGameToggle").GetComponent<Toggle>();
-        NewGameToggle.onValueChanged.AddListener(NewGameModeSettting);
-        ballanceToggle = tranform.Find("BallanceToggle").GetComponent<Toggle>();
+        BaseGameToggle = skinTrans.Find("GameMode/BaseGameToggle").GetComponent<Toggle>();
+        BaseGameToggle.onValueChanged.AddListener(BaseGameModeSetting);
+        JumpGameToggle = skinTrans.Find("GameMode/JumpGameToggle").GetComponent<Toggle>();
+        JumpGameToggle.onValueChanged.AddListener(JumpGameModeSetting);
+        NewGameToggle = skinTrans.Find("GameMode/NewGameToggle").GetComponent<Toggle>();
+        NewGameToggle.onValueChanged.AddListener(NewGameModeSetting);
+        ballanceToggle = skinTrans.Find("BallanceToggle").GetComponent<Toggle>();
         ballanceToggle.onValueChanged.AddListener(ChangeBallance);
 
-        Transform Message = tranform.Find("MsgImage");
+        Transform Message = skinTrans.Find("MsgImage");
         cont = Message.Find("Conent").transform;
         roomPrefabs = cont.Find("Text").gameObject;
         // The chat line template stays hidden; CreatText activates each clone.
         roomPrefabs.SetActive(false);
         closeBth.onClick.AddListener(OnClose);
-        startBth.onClick.AddListener(OnStrat);
+        startBth.onClick.AddListener(OnStart);
         // Start, ready and cancel stay hidden until room info arrives and HostBthToggle picks the
         // role.
         startBth.gameObject.SetActive(false);
         sendBth.onClick.AddListener(OnSend);
         PrepareBth.onClick.AddListener(OnPrepare);
         PrepareBth.gameObject.SetActive(false);
-        CanelBth.onClick.AddListener(OnCanel);
+        CanelBth.onClick.AddListener(OnCancel);
         CanelBth.gameObject.SetActive(false);
         // These six registrations must match the removals in OnClosing, or the handlers keep
         // running after the panel closes.
@@ -156,7 +156,7 @@ public class RoomPanel : PanelBase
     /// 游戏模式切换设置
     /// </summary>
     /// <param name="isOn"></param>
-    private void BaseGameModeSettting(bool isOn)
+    private void BaseGameModeSetting(bool isOn)
     {
         // Only the toggle being switched on sends a message, so a toggle turning off sends
         // nothing.
@@ -170,7 +170,7 @@ public class RoomPanel : PanelBase
 
     }
 
-    private void JumpGameModeSettting(bool isOn)
+    private void JumpGameModeSetting(bool isOn)
     {
         if (isOn)
         {
@@ -182,7 +182,7 @@ public class RoomPanel : PanelBase
 
     }
 
-    private void NewGameModeSettting(bool isOn)
+    private void NewGameModeSetting(bool isOn)
     {
         if (isOn)
         {
@@ -294,7 +294,7 @@ public class RoomPanel : PanelBase
             PanelMgr.instance.OpenPanel<TipPanel>(string.Empty, "操作失败");
     }
 
-    public void OnStrat()
+    public void OnStart()
     {
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("StartFight");
@@ -303,7 +303,7 @@ public class RoomPanel : PanelBase
         NetMgr.connetion.Send(protoco, OnStartBack);
     }
 
-    public void OnCanel()
+    public void OnCancel()
     {
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("NotPrepareFight");
@@ -542,10 +542,10 @@ public class RoomPanel : PanelBase
     public void CreatText(string Content)
     {
         // Each chat message becomes its own cloned text object under the content transform.
-        GameObject textTroComt = GameObject.Instantiate(roomPrefabs);
-        textTroComt.GetComponent<Text>().text = Content;
-        textTroComt.transform.SetParent(cont);
-        textTroComt.SetActive(true);
+        GameObject messageText = GameObject.Instantiate(roomPrefabs);
+        messageText.GetComponent<Text>().text = Content;
+        messageText.transform.SetParent(cont);
+        messageText.SetActive(true);
     }
 
     public void SendKick0()

@@ -39,7 +39,7 @@ public class SinglePlayer : MonoBehaviour
     float LastFireTimer = 0f;
     public GameObject destoryEffect;
 
-    private float killtme = float.MinValue;
+    private float killTime = float.MinValue;
 
 
     public Texture kill;
@@ -313,7 +313,7 @@ public class SinglePlayer : MonoBehaviour
 
     public void DrawKill()
     {
-        killtme = Time.time;
+        killTime = Time.time;
     }
     private void OnGUI()
     {
@@ -325,7 +325,7 @@ public class SinglePlayer : MonoBehaviour
     public void DrawKillUI()
     {
         // The kill icon shows for one second, centred, 35 pixels from the top.
-        if (Time.time - killtme < 1f)
+        if (Time.time - killTime < 1f)
         {
             Rect myRect = new Rect((Screen.width / 2) - (kill.width / 2), 35,
                                     kill.width, kill.height);

@@ -221,7 +221,7 @@ public class SkillSystem : MonoBehaviour
             {
 
 
-                // isCanUse blocks reuse until ResumSkils runs 5 s later. For example, the third of
+                // isCanUse blocks reuse until ResumSkills runs 5 s later. For example, the third of
                 // three uses comes at least 10 s after the first.
                 if (isCanUse)
                 {
@@ -258,13 +258,13 @@ public class SkillSystem : MonoBehaviour
                             break;
                     }
                     ShowInfo();
-                    StartCoroutine(ResumSkils(skillType));
+                    StartCoroutine(ResumSkills(skillType));
                 }
             }
         }
     }
 
-    IEnumerator ResumSkils(Skill type)
+    IEnumerator ResumSkills(Skill type)
     {
 
         yield return new WaitForSeconds(5f);

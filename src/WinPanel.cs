@@ -182,7 +182,7 @@ public class WinPanel : PanelBase
         // The Animator must sit on the skin root so that the "Play" trigger can start the result
         // animation.
         anim = skinTrans.GetComponent<Animator>();
-        StartCoroutine(WaitSomeMuins());
+        StartCoroutine(WaitSomeSeconds());
     }
 
     public override void Update()
@@ -195,7 +195,7 @@ public class WinPanel : PanelBase
     /// The OK button stays hidden for 3.1 seconds, so the result animation is seen before the
     /// player can leave.
     /// </summary>
-    IEnumerator WaitSomeMuins()
+    IEnumerator WaitSomeSeconds()
     {
         anim.SetTrigger("Play");
         yield return new WaitForSeconds(3.1f);
