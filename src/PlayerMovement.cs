@@ -141,11 +141,11 @@ public class PlayerMovement : MonoBehaviour
         if (curHp <= 0f)
         {
 
-            GameObject Desobj = Instantiate(destory);
+            GameObject destoryObj = Instantiate(destory);
 
-            Desobj.transform.SetParent(transform, false);
+            destoryObj.transform.SetParent(transform, false);
 
-            Desobj.transform.localPosition = Vector3.zero;
+            destoryObj.transform.localPosition = Vector3.zero;
 
             // Setting none stops this unit's input and its kill icon.
             ctrlayer = CtrlPlayer.none;

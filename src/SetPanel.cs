@@ -25,10 +25,10 @@ public class SetPanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
-        Graphcslider = tranform.Find("Graphcslider").GetComponent<Slider>();
-        Fenbianlvslider = tranform.Find("Fenbianlvslider").GetComponent<Slider>();
-        okbth = tranform.Find("Bth").GetComponent<Button>();
+        Transform skinTrans = skin.transform;
+        Graphcslider = skinTrans.Find("Graphcslider").GetComponent<Slider>();
+        Fenbianlvslider = skinTrans.Find("Fenbianlvslider").GetComponent<Slider>();
+        okbth = skinTrans.Find("Bth").GetComponent<Button>();
         // The OK button's single listener closes the panel.
         okbth.onClick.AddListener(BthClick);
     }

@@ -27,22 +27,22 @@ public class SettingPanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
+        Transform skinTrans = skin.transform;
         // The toggle names differ from their effects: NoneToggle sets None, LowToggle sets Hard
         // and HighToggle sets Soft.
-        ShadowNode = tranform.Find("CommandPanel/QualityGround/NoneToggle").GetComponent<Toggle>();
+        ShadowNode = skinTrans.Find("CommandPanel/QualityGround/NoneToggle").GetComponent<Toggle>();
         ShadowNode.onValueChanged.AddListener(ShadowNodeMethod);
-        ShadowHigh = tranform.Find("CommandPanel/QualityGround/LowToggle").GetComponent<Toggle>();
+        ShadowHigh = skinTrans.Find("CommandPanel/QualityGround/LowToggle").GetComponent<Toggle>();
         ShadowHigh.onValueChanged.AddListener(ShadowHighMethod);
-        ShadowSoft = tranform.Find("CommandPanel/QualityGround/HighToggle").GetComponent<Toggle>();
+        ShadowSoft = skinTrans.Find("CommandPanel/QualityGround/HighToggle").GetComponent<Toggle>();
         ShadowSoft.onValueChanged.AddListener(ShadowSoftMethod);
 
-        OnBG = tranform.Find("CommandPanel/SoundGround/OnToggle").GetComponent<Toggle>();
+        OnBG = skinTrans.Find("CommandPanel/SoundGround/OnToggle").GetComponent<Toggle>();
         OnBG.onValueChanged.AddListener(OnBGMethod);
-        OffBG = tranform.Find("CommandPanel/SoundGround/OffToggle").GetComponent<Toggle>();
+        OffBG = skinTrans.Find("CommandPanel/SoundGround/OffToggle").GetComponent<Toggle>();
         OffBG.onValueChanged.AddListener(OffBGMethod);
 
-        closeBth = tranform.Find("closeBth").GetComponent<Button>();
+        closeBth = skinTrans.Find("closeBth").GetComponent<Button>();
         closeBth.onClick.AddListener(OnCloseClick);
     }
 

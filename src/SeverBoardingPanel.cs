@@ -24,10 +24,10 @@ public class SeverBoardingPanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
-        closeBth = tranform.Find("closeBth").GetComponent<Button>();
+        Transform skinTrans = skin.transform;
+        closeBth = skinTrans.Find("closeBth").GetComponent<Button>();
         closeBth.onClick.AddListener(OnClose);
-        message = tranform.Find("message").GetComponent<Text>();
+        message = skinTrans.Find("message").GetComponent<Text>();
         // Paired with the removal in OnClosing so the handler stops once the panel closes.
         NetMgr.connetion.msd.AddLister("GetServerMessage", ReciveGetServerMessage);
         ProtocoByte proto = new ProtocoByte();

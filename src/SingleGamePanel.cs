@@ -24,10 +24,10 @@ public class SingleGamePanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
-        loginBth = tranform.Find("LOBth").GetComponent<Button>();
-        reBth = tranform.Find("REBth").GetComponent<Button>();
-        CloseBth = tranform.Find("CloseBth").GetComponent<Button>();
+        Transform skinTrans = skin.transform;
+        loginBth = skinTrans.Find("LOBth").GetComponent<Button>();
+        reBth = skinTrans.Find("REBth").GetComponent<Button>();
+        CloseBth = skinTrans.Find("CloseBth").GetComponent<Button>();
         // The login and register handlers have empty bodies; only close has an effect.
         loginBth.onClick.AddListener(LoginClick);
         reBth.onClick.AddListener(OnRegClick);

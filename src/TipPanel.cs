@@ -33,8 +33,8 @@ public class TipPanel : PanelBase
     public override void OnShowing()
     {
         base.OnShowing();
-        Transform tranform = skin.transform;
-        text = tranform.Find("Text").GetComponent<Text>();
+        Transform skinTrans = skin.transform;
+        text = skinTrans.Find("Text").GetComponent<Text>();
         text.text = str;
         // Each tip closes itself after 3 seconds; it has no close button.
         StartCoroutine(WaitForClose());

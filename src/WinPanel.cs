@@ -33,15 +33,15 @@ public class WinPanel : PanelBase
         layer = PanelMgr.PanelLayer.Panel;
         if (arges.Length > 0)
         {
-            string a = (string)arges[0];
+            string outcome = (string)arges[0];
             WinTeamName = (int)args[1];
             // "TS" is a draw for everyone, so the team number is not checked.
-            if (a == "TS")
+            if (outcome == "TS")
             {
                 Result = "Same";
 
             }
-            else if (a == "TF")
+            else if (outcome == "TF")
             {
 
                 // Both "TF" and "TV" mean the time ran out. The local result depends only on
@@ -55,7 +55,7 @@ public class WinPanel : PanelBase
                     Result = "TF";
                 }
             }
-            else if (a == "TV")
+            else if (outcome == "TV")
             {
                 if (WinTeamName.ToString() == MultiBattle.instance.teamIndex.ToString())
                 {
@@ -66,7 +66,7 @@ public class WinPanel : PanelBase
                     Result = "TF";
                 }
             }
-            else if (a == "F")
+            else if (outcome == "F")
             {
                 if (WinTeamName.ToString() == MultiBattle.instance.teamIndex.ToString())
                 {
@@ -84,7 +84,7 @@ public class WinPanel : PanelBase
                     Result = "QV";
                 }
             }
-            else if (a == "V")
+            else if (outcome == "V")
             {
                 if (WinTeamName.ToString() == MultiBattle.instance.teamIndex.ToString())
                 {
