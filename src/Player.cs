@@ -46,12 +46,12 @@ public class Player : MonoBehaviour
     private float N5LastFireTimer = 0f;
     private float N6LastFireTimer = 0f;
 
-    private float N1Firebetwwen = 0.8f;
-    private float N2Firebetwwen = 0.14f;
-    private float N3Firebetwwen = 1.5f;
-    private float N4Firebetwwen = 0.15f;
-    private float N5Firebetwwen = 2.0f;
-    private float N6Firebetwwen = 1.0f;
+    private float N1FireBetween = 0.8f;
+    private float N2FireBetween = 0.14f;
+    private float N3FireBetween = 1.5f;
+    private float N4FireBetween = 0.15f;
+    private float N5FireBetween = 2.0f;
+    private float N6FireBetween = 1.0f;
 
     /*---自定义子弹开火效果---*/
     public GameObject destoryEffect;
@@ -330,8 +330,8 @@ public class Player : MonoBehaviour
         {
             // The slider shows cooldown progress from 0 to 1. Clamping stops it overshooting once
             // the cooldown has passed, and a start value of 0 shows it full right away.
-            Waitinglider.value = Mathf.Clamp(Time.time - N1LastFireTimer, 0.0f, N1Firebetwwen) / N1Firebetwwen;
-            if (Time.time - N1LastFireTimer >= N1Firebetwwen)
+            Waitinglider.value = Mathf.Clamp(Time.time - N1LastFireTimer, 0.0f, N1FireBetween) / N1FireBetween;
+            if (Time.time - N1LastFireTimer >= N1FireBetween)
             {
                 // Clearing the per-type fired flag is what re-arms the weapon. Fire does not check
                 // the cooldown itself, only this flag.
@@ -342,45 +342,45 @@ public class Player : MonoBehaviour
         }
         else if(playerTypep == PlayerType.N2)
         {
-            Waitinglider.value = Mathf.Clamp(Time.time - N2LastFireTimer, 0.0f, N2Firebetwwen) / N2Firebetwwen;
+            Waitinglider.value = Mathf.Clamp(Time.time - N2LastFireTimer, 0.0f, N2FireBetween) / N2FireBetween;
             
-            if (Time.time - N2LastFireTimer >= N2Firebetwwen)
+            if (Time.time - N2LastFireTimer >= N2FireBetween)
             {
                 N2m_Fired = false;
             }
         }
         else if(playerTypep == PlayerType.N3)
         {
-            Waitinglider.value = Mathf.Clamp(Time.time - N3LastFireTimer, 0.0f, N3Firebetwwen) / N3Firebetwwen;
+            Waitinglider.value = Mathf.Clamp(Time.time - N3LastFireTimer, 0.0f, N3FireBetween) / N3FireBetween;
 
-            if (Time.time - N3LastFireTimer >= N3Firebetwwen)
+            if (Time.time - N3LastFireTimer >= N3FireBetween)
             {
                 N3m_Fired = false;
             }
         }
         else if(playerTypep == PlayerType.N4)
         {
-            Waitinglider.value = Mathf.Clamp(Time.time - N4LastFireTimer, 0.0f, N4Firebetwwen) / N4Firebetwwen;
+            Waitinglider.value = Mathf.Clamp(Time.time - N4LastFireTimer, 0.0f, N4FireBetween) / N4FireBetween;
 
-            if (Time.time - N4LastFireTimer >= N4Firebetwwen)
+            if (Time.time - N4LastFireTimer >= N4FireBetween)
             {
                 N4m_Fired = false;
             }
         }
         else if(playerTypep == PlayerType.N5)
         {
-            Waitinglider.value = Mathf.Clamp(Time.time - N5LastFireTimer, 0.0f, N5Firebetwwen) / N5Firebetwwen;
+            Waitinglider.value = Mathf.Clamp(Time.time - N5LastFireTimer, 0.0f, N5FireBetween) / N5FireBetween;
             
-            if (Time.time - N5LastFireTimer >= N5Firebetwwen)
+            if (Time.time - N5LastFireTimer >= N5FireBetween)
             {
                 N5m_Fired = false;
             }
         }
         else if(playerTypep == PlayerType.N6)
         {
-            Waitinglider.value = Mathf.Clamp(Time.time - N6LastFireTimer, 0.0f, N6Firebetwwen) / N6Firebetwwen;
+            Waitinglider.value = Mathf.Clamp(Time.time - N6LastFireTimer, 0.0f, N6FireBetween) / N6FireBetween;
 
-            if (Time.time - N6LastFireTimer >= N6Firebetwwen)
+            if (Time.time - N6LastFireTimer >= N6FireBetween)
             {
                 N6m_Fired = false;
             }
@@ -804,7 +804,7 @@ public class Player : MonoBehaviour
         {
             //按下开始蓄力
             // Within the cooldown since the last shot the flag stays set, so no charge starts.
-            m_Fired = Time.time - N1LastFireTimer < N1Firebetwwen;
+            m_Fired = Time.time - N1LastFireTimer < N1FireBetween;
         }
         else if (playerTypep == PlayerType.N2)
         {

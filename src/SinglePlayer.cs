@@ -23,7 +23,7 @@ public class SinglePlayer : MonoBehaviour
     float m_ChargeSpeed;                        // How fast the launch force increases, based on the max charge time.
 
     public float speed = 5f;
-    float Firebetwwen = 0.8f;
+    float FireBetween = 0.8f;
 
     private float MaxHp = 100f;
     public float hp = 100f;
@@ -105,9 +105,9 @@ public class SinglePlayer : MonoBehaviour
         {
             Info.text = string.Empty;
         }
-        // Clears the fired flag once Firebetwwen has passed since the last shot, which allows
+        // Clears the fired flag once FireBetween has passed since the last shot, which allows
         // charging and FireUp again.
-        if (Time.time - LastFireTimer >= Firebetwwen)
+        if (Time.time - LastFireTimer >= FireBetween)
         {
             m_Fired = false;
         }
@@ -195,8 +195,8 @@ public class SinglePlayer : MonoBehaviour
 
         // Shows the remaining cooldown, clamped to 0..1. For example, 0.3 s after a shot with a
         // 0.8 s cooldown it reads 0.5.
-        WaitSlider.value = Mathf.Clamp(Firebetwwen - (Time.time - LastFireTimer), 0f, 1f);
-        if (Time.time - LastFireTimer < Firebetwwen)
+        WaitSlider.value = Mathf.Clamp(FireBetween - (Time.time - LastFireTimer), 0f, 1f);
+        if (Time.time - LastFireTimer < FireBetween)
         {
             return;
         }
@@ -589,11 +589,11 @@ public class SinglePlayer : MonoBehaviour
     {
         ShowSkillObj(true);
         // Cuts the cooldown from 0.8 to 0.2 s. ResumFireTime sets 0.8 again.
-        this.Firebetwwen = 0.2f;
+        this.FireBetween = 0.2f;
     }
     public void ResumFireTime()
     {
         ShowSkillObj(false);
-        this.Firebetwwen = 0.8f;
+        this.FireBetween = 0.8f;
     }
 }
