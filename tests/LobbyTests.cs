@@ -150,8 +150,13 @@ public class LobbyTests
     {
         using Socket socket = LoggedInToBareServer();
         Assert.Equal("Login", NextMessage(socket));
-        Play.Do("wait 31");
-        Thread.Sleep(50);
+        // The clock goes on from the tests before, so the first heartbeat may come at any time in
+        // the first 30 seconds: it is awaited a second at a time.
+        for (int i = 0; i < 32 && socket.Available == 0; i++)
+        {
+            Play.Do("wait 1");
+            Thread.Sleep(50);
+        }
         while (socket.Available > 0)
         {
             Assert.Equal("Heat", NextMessage(socket));
