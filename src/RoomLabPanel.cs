@@ -66,7 +66,7 @@ public class RoomLabPanel:PanelBase
         boardingBth = skinTrans.Find("Boarding_Bth").GetComponent<Button>();
         aboutBth = skinTrans.Find("About_Bth").GetComponent<Button>();
 
-        turoBth.onClick.AddListener(Refesh);
+        turoBth.onClick.AddListener(OnTutorial);
         mulBth.onClick.AddListener(NewClick);
 
         closeBth.onClick.AddListener(OnClose);
@@ -186,7 +186,7 @@ public class RoomLabPanel:PanelBase
         moneyText.text = "金币:" + money.ToString();
 
     }
-    public  void Refesh()
+    public  void OnTutorial()
     {
         PanelMgr.instance.OpenPanel<BirdPanel>(string.Empty, string.Empty);
         Close();

@@ -12,7 +12,7 @@ public class RoomList : PanelBase
     GameObject roomPrefabs;
     Button closeBth;
     Button newBth;
-    Button refshBth;
+    Button refreshBth;
     public override void Init(params object[] arges)
     {
         base.Init(arges);
@@ -29,9 +29,9 @@ public class RoomList : PanelBase
         roomPrefabs = cont.Find("room").gameObject;
         roomPrefabs.SetActive(false);
         closeBth = skinTrans.Find("close").GetComponent<Button>();
-        refshBth = skinTrans.Find("refh").GetComponent<Button>();
+        refreshBth = skinTrans.Find("refh").GetComponent<Button>();
         newBth = skinTrans.Find("new").GetComponent<Button>();
-        refshBth.onClick.AddListener(Refesh);
+        refreshBth.onClick.AddListener(Refresh);
         newBth.onClick.AddListener(NewClick);
         closeBth.onClick.AddListener(OnClose);
         NetMgr.connetion.msd.AddLister ("GetRoomList",GetRoomList);
@@ -136,7 +136,7 @@ public class RoomList : PanelBase
         });
        
     }
-    public void Refesh()
+    public void Refresh()
     {
         PanelMgr.instance.OpenPanel<TipPanel>(string.Empty, "刷新成功");
         ProtocoByte proto = new ProtocoByte();
