@@ -64,7 +64,6 @@ public class RankingPanel : PanelBase
             CreatRank(i, playerName, win, lost);
         }
         int count = cont.childCount;
-        Vector2 size = cont.GetComponent<RectTransform>().sizeDelta;
         cont.GetComponent<RectTransform>().sizeDelta = new Vector2(cont.GetComponent<RectTransform>().sizeDelta.x, count * (roomPrefabs.GetComponent<RectTransform>().sizeDelta.y + cont.GetComponent<VerticalLayoutGroup>().spacing));
     }
     public void ClearRank()
@@ -111,18 +110,18 @@ public class RankingPanel : PanelBase
         ProtocoByte protoco = (ProtocoByte)pro;
         int index = 0;
         string name = protoco.GetString(index, ref index);
-        int win = protoco.GetInt(index, ref index);
-        int lost = protoco.GetInt(index, ref index);
-        int score = protoco.GetInt(index, ref index);
-        float socre = protoco.GetFloat(index, ref index);
+        int winCount = protoco.GetInt(index, ref index);
+        int allCount = protoco.GetInt(index, ref index);
+        int photoId = protoco.GetInt(index, ref index);
+        float money = protoco.GetFloat(index, ref index);
         idText.text = "姓名:" + GameMgr.game.id;
-        if (lost == 0)
+        if (allCount == 0)
         {
-            rankingText.text = "胜负比:" + win.ToString("f2");
+            rankingText.text = "胜负比:" + winCount.ToString("f2");
         }
         else
         {
-            rankingText.text = "胜负比:" + ((float)win / lost).ToString("f2");
+            rankingText.text = "胜负比:" + ((float)winCount / allCount).ToString("f2");
         }
 
     }

@@ -37,8 +37,6 @@ public class RoomLabPanel:PanelBase
         base.OnShowing();
         Transform skinTrans = skin.transform;
 
-        Transform roomTrans = skinTrans.Find("roomImage");
-
 
         Transform winImage = skinTrans.Find("winImage");
         idText=winImage.Find("playername").GetComponent<Text>();
