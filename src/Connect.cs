@@ -27,8 +27,8 @@ public class Connect
     /// </summary>
     public Protoco pro;
 
-    public enum Statas { None = 0, Connected = 1, DisableConnect = 2, };
-    public Statas stat = Statas.None;
+    public enum Status { None = 0, Connected = 1, DisableConnect = 2, };
+    public Status stat = Status.None;
 
     public float lastTickTime = 0;
     /// <summary>
@@ -52,7 +52,7 @@ public class Connect
             // Reading starts at bufferCount, so leftover bytes from an earlier connection would be
             // kept.
             socket.BeginReceive(readBuffer, bufferCount, SIZE - bufferCount, 0, ReciveCb, readBuffer);
-            stat = Statas.Connected;
+            stat = Status.Connected;
             return true;
 
         }
@@ -96,7 +96,7 @@ public class Connect
             }
             
             // After any error no further receive is posted, and Send refuses while in this state.
-            stat = Statas.DisableConnect;
+            stat = Status.DisableConnect;
 
         }
     }
@@ -106,7 +106,7 @@ public class Connect
         try
         {
             socket.Close();
-            stat = Statas.None;
+            stat = Status.None;
             // The login panel is only opened if socket.Close succeeded.
             PanelMgr.instance.OpenPanel<LoginPanel>(string.Empty);
             return true;
@@ -157,7 +157,7 @@ public class Connect
 
     public bool Send(Protoco pro)
     {
-        if (stat != Statas.Connected)
+        if (stat != Status.Connected)
         {
             return false;
         }
@@ -183,7 +183,7 @@ public class Connect
     /// </summary>
     public bool Send(Protoco pro, string cbName, MsgDistribution.Delegate cb)
     {
-        if (stat != Statas.Connected)
+        if (stat != Status.Connected)
         {
             return false;
         }
@@ -196,7 +196,7 @@ public class Connect
         msd.Update();
         // Heartbeats are sent only while connected; lastTickTime starts at 0, so the first one
         // goes out about 30 seconds into the game.
-        if (stat == Statas.Connected && Time.time - lastTickTime > heatTime)
+        if (stat == Status.Connected && Time.time - lastTickTime > heatTime)
         {
             Protoco protoco = NetMgr.GetHeatBaseProtoco();
             Send(protoco);

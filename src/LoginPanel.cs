@@ -69,7 +69,7 @@ public class LoginPanel : PanelBase
             return;
         }
         //向服务器发送连接协议
-        if (NetMgr.connetion.stat != Connect.Statas.Connected)
+        if (NetMgr.connetion.stat != Connect.Status.Connected)
         {
             string host = PlayerPrefs.GetString("ServerHost", "203.0.113.10");
             int port = PlayerPrefs.GetInt("ServerPort", 1597);

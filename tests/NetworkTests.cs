@@ -83,11 +83,11 @@ public class NetworkTests
         var connect = new Connect();
         using Socket server = Connected(connect);
         server.Send(BitConverter.GetBytes(5000));
-        for (int i = 0; i < 100 && connect.stat == Connect.Statas.Connected; i++)
+        for (int i = 0; i < 100 && connect.stat == Connect.Status.Connected; i++)
         {
             Thread.Sleep(10);
         }
-        Assert.Equal(Connect.Statas.DisableConnect, connect.stat);
+        Assert.Equal(Connect.Status.DisableConnect, connect.stat);
         Assert.False(connect.Send(Message("A", 1)));
     }
 
