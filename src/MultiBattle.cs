@@ -33,7 +33,7 @@ public class MultiBattle : MonoBehaviour
     
 
     [HideInInspector]
-    public AudioMar auidoManager;
+    public AudioMar audioManager;
 
     [HideInInspector]
     public CameraManager cm;
@@ -100,7 +100,7 @@ public class MultiBattle : MonoBehaviour
     {
         instance = this;
         Android_Controller.SetActive(false);
-        auidoManager = GetComponent<AudioMar>();
+        audioManager = GetComponent<AudioMar>();
         sksys = GetComponent<SkillSystem>();
         // Slot objects must be named "Player0" to "Player7" under PlayerInfoTran. The scoreboard
         // code relies on exactly 8 entries in this list.
@@ -278,8 +278,8 @@ public class MultiBattle : MonoBehaviour
         }
         mapTemps = GameObject.Instantiate(map);
         mapTemps.transform.position = new Vector3(0, 0, 0);
-        auidoManager.StopPlayLobbyMusic();
-        auidoManager.PlayGameMusic();
+        audioManager.StopPlayLobbyMusic();
+        audioManager.PlayGameMusic();
         // Each player record is five fields: id, team (1 is red, otherwise blue), spawn group,
         // spawn point within the group, and model index. CreatPlayer sets teamIndex when it meets
         // the local id, so that record must be in the list before the hiding pass below.
@@ -822,8 +822,8 @@ public class MultiBattle : MonoBehaviour
 
 
 
-        auidoManager.StopGameMusic();
-        auidoManager.PlayLobbyMusic();
+        audioManager.StopGameMusic();
+        audioManager.PlayLobbyMusic();
 
 
     }
@@ -919,8 +919,8 @@ public class MultiBattle : MonoBehaviour
         NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
 
 
-        auidoManager.StopGameMusic();
-        auidoManager.PlayLobbyMusic();
+        audioManager.StopGameMusic();
+        audioManager.PlayLobbyMusic();
 
     }
 
@@ -1001,7 +1001,7 @@ public class MultiBattle : MonoBehaviour
                 // Each enlargement is undone by WaitNormalSize. Both offsets must stay equal or
                 // the text drifts in size.
                 timerText.transform.localScale += new Vector3(0.08f, 0.08f, 0.08f);
-                auidoManager.PlayTick();
+                audioManager.PlayTick();
                 StartCoroutine(WaitNormalSize());
             }
             else
@@ -1564,8 +1564,8 @@ public class MultiBattle : MonoBehaviour
             NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
 
 
-            auidoManager.StopGameMusic();
-            auidoManager.PlayLobbyMusic();
+            audioManager.StopGameMusic();
+            audioManager.PlayLobbyMusic();
             ClearScene();
         }
         else
@@ -1573,8 +1573,8 @@ public class MultiBattle : MonoBehaviour
             PanelMgr.instance.OpenPanel<TipPanel>("", "操作失败");
             return;
         }
-        auidoManager.StopGameMusic();
-        auidoManager.PlayLobbyMusic();
+        audioManager.StopGameMusic();
+        audioManager.PlayLobbyMusic();
 
 
     }

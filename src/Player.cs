@@ -1679,7 +1679,7 @@ public class Player : MonoBehaviour
     {
         yield return new WaitForSeconds(ArrowShow);
         Arrow.SetActive(true);
-        MultiBattle.instance.auidoManager.PlaySword();
+        MultiBattle.instance.audioManager.PlaySword();
         if (playercontol == PlayerContol.player)
         {
             // The fire button comes back as the blade appears, though the sword button stays
@@ -1710,7 +1710,7 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        MultiBattle.instance.auidoManager.PlayJump();
+        MultiBattle.instance.audioManager.PlayJump();
         //冲击力
         rigi.AddForce(Vector3.up * 350);
         ControllerJump = true;
@@ -1957,7 +1957,7 @@ public class Player : MonoBehaviour
 
 
     /*------减速光环------*/
-    public void SonwEffect()
+    public void SnowEffect()
     {
         if (isNuclear)
         {
@@ -1993,7 +1993,7 @@ public class Player : MonoBehaviour
         
     }
 
-    public void ResnumeEffect()
+    public void ResumeEffect()
     {
         if (isNuclear)
         {

@@ -61,8 +61,8 @@ public class SettingPanel : PanelBase
     /// </summary>
     private void OnBGMethod(bool ison)
     {
-        MultiBattle.instance.auidoManager.isPlayBG = ison;
-        MultiBattle.instance.auidoManager.PlayLobbyMusic();
+        MultiBattle.instance.audioManager.isPlayBG = ison;
+        MultiBattle.instance.audioManager.PlayLobbyMusic();
 
     }
 
@@ -71,7 +71,7 @@ public class SettingPanel : PanelBase
     /// </summary>
     private void OffBGMethod(bool ison)
     {
-        MultiBattle.instance.auidoManager.StopPlayLobbyMusic();
+        MultiBattle.instance.audioManager.StopPlayLobbyMusic();
     }
 
     private void ShadowNodeMethod(bool ison)

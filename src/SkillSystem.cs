@@ -209,7 +209,7 @@ public class SkillSystem : MonoBehaviour
             // again.
             if (isCanUse)
             {
-                MultiBattle.instance.auidoManager.PlayBth();
+                MultiBattle.instance.audioManager.PlayBth();
                 isCanUse = false;
                 player.FireNuclear();
                 SkillIco.SetActive(false);
@@ -226,7 +226,7 @@ public class SkillSystem : MonoBehaviour
                 if (isCanUse)
                 {
                     SkillISlider.GetComponent<Animator>().SetTrigger("Play");
-                    MultiBattle.instance.auidoManager.PlayBth();
+                    MultiBattle.instance.audioManager.PlayBth();
                     isCanUse = false;
                     // The count drops before the effect runs, so ShowInfo shows the uses that
                     // remain.

@@ -9,26 +9,26 @@ public class SnowEffect : MonoBehaviour {
     {
         if (other.gameObject.tag == "Player")
         {
-            Player userInfomation = other.gameObject.GetComponent<Player>();
-            if (userInfomation.playercontol == Player.PlayerContol.player)
+            Player player = other.gameObject.GetComponent<Player>();
+            if (player.playercontol == Player.PlayerContol.player)
             {
-                userInfomation.ResnumeEffect();
+                player.ResumeEffect();
             }
         }
     }
     
     /// <summary>
-    /// Runs on every physics step while the unit is inside, so SonwEffect is applied repeatedly,
-    /// not once on entry.
+    /// Runs on every physics step while the unit is inside, so Player.SnowEffect is applied
+    /// repeatedly, not once on entry.
     /// </summary>
     void OnTriggerStay(Collider other)
     {
         if (other.gameObject.tag == "Player")
         {
-            Player userInfomation = other.gameObject.GetComponent<Player>();
-            if (userInfomation.playercontol == Player.PlayerContol.player)
+            Player player = other.gameObject.GetComponent<Player>();
+            if (player.playercontol == Player.PlayerContol.player)
             {
-            userInfomation.SonwEffect();
+            player.SnowEffect();
             }
         }
     }

@@ -39,7 +39,7 @@ public class LobbyScreenTests
         Assert.Equal(LightShadows.Hard, shadows.GetValue(MultiBattle.instance));
         Play.Do("toggle HighToggle on");
         Assert.Equal(LightShadows.Soft, shadows.GetValue(MultiBattle.instance));
-        AudioSource music = MultiBattle.instance.auidoManager._audioSource;
+        AudioSource music = MultiBattle.instance.audioManager._audioSource;
         Play.Do("toggle OnToggle on");
         Assert.True(music.isPlaying);
         Assert.StartsWith("LobbyMusic", music.clip.name);
