@@ -16,6 +16,6 @@ public class BlueBoss : Boss {
         protoco.AddString("BlueKillBoss");
         protoco.AddString(id);
         protoco.AddFloat(damage);
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
     }
 }

@@ -42,7 +42,7 @@ public class LoginPanel : PanelBase
         loginBth.onClick.AddListener(LoginClick);
         reBth.onClick.AddListener(OnRegClick);
         CloseBth.onClick.AddListener(OnExitGame);
-        NetMgr.connetion.msd.AddLister("Server", ReciveServer);
+        NetMgr.connection.msd.AddLister("Server", ReciveServer);
     }
     public void ReciveServer(Protoco pro)
     {
@@ -69,12 +69,12 @@ public class LoginPanel : PanelBase
             return;
         }
         //向服务器发送连接协议
-        if (NetMgr.connetion.stat != Connect.Status.Connected)
+        if (NetMgr.connection.stat != Connect.Status.Connected)
         {
             string host = PlayerPrefs.GetString("ServerHost", "203.0.113.10");
             int port = PlayerPrefs.GetInt("ServerPort", 1597);
-            NetMgr.connetion.pro = new ProtocoByte();
-            if (!NetMgr.connetion.Conect(host, port))
+            NetMgr.connection.pro = new ProtocoByte();
+            if (!NetMgr.connection.Conect(host, port))
             {
                 PanelMgr.instance.OpenPanel<TipPanel>("", "无法连接服务器···");
                 return;
@@ -85,7 +85,7 @@ public class LoginPanel : PanelBase
         protocol.AddString(idInput.text);
         protocol.AddString(pwInput.text);
         protocol.AddInt(GameInfo.GetInstance().GetVersion);
-        NetMgr.connetion.Send(protocol, LoginBack);
+        NetMgr.connection.Send(protocol, LoginBack);
         StartCoroutine(ShowBth());
 
 

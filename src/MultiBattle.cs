@@ -145,7 +145,7 @@ public class MultiBattle : MonoBehaviour
         {
             ProtocoByte pb = new ProtocoByte();
             pb.AddString("GetPlayer");
-            NetMgr.connetion.Send(pb);
+            NetMgr.connection.Send(pb);
         }
         if (Input.GetKeyUp(KeyCode.Tab))
         {
@@ -363,40 +363,40 @@ public class MultiBattle : MonoBehaviour
         }
 
         //继续监听战斗中要用到的协议
-        NetMgr.connetion.msd.AddLister("UpdateUnitInfo", ReciveUndateUnityInfo);
-        NetMgr.connetion.msd.AddLister("Shooting", ReciveShooting);
-        NetMgr.connetion.msd.AddLister("Hit", ReciveHit);
-        NetMgr.connetion.msd.AddLister("Result", ReciveResult);
-        NetMgr.connetion.msd.AddLister("GetPlayer", ReciveGetPlayer);
-        NetMgr.connetion.msd.AddLister("LeaveFromGameToRoom", ReciveExit);
-        NetMgr.connetion.msd.AddLister("ExitResult", ReciveExitResult);
-        NetMgr.connetion.msd.AddLister("RedKillBoss", ReciveRedKillBoss);
-        NetMgr.connetion.msd.AddLister("BlueKillBoss", ReciveBlueKillBoss);
-        NetMgr.connetion.msd.AddLister("Timer", ReciveTimer);
-        NetMgr.connetion.msd.AddLister("Respawn", ReciveResapwn);
-        NetMgr.connetion.msd.AddLister("BigTank", ReciveBigTank);
-        NetMgr.connetion.msd.AddLister("Arrow", ReciveArrow);
-        NetMgr.connetion.msd.AddLister("Obstancle", ReciveObstancle);
-        NetMgr.connetion.msd.AddLister("Landmine", ReciveLandmine);
-        NetMgr.connetion.msd.AddLister("Sheid", ReciveSheid);
+        NetMgr.connection.msd.AddLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.AddLister("Shooting", ReciveShooting);
+        NetMgr.connection.msd.AddLister("Hit", ReciveHit);
+        NetMgr.connection.msd.AddLister("Result", ReciveResult);
+        NetMgr.connection.msd.AddLister("GetPlayer", ReciveGetPlayer);
+        NetMgr.connection.msd.AddLister("LeaveFromGameToRoom", ReciveExit);
+        NetMgr.connection.msd.AddLister("ExitResult", ReciveExitResult);
+        NetMgr.connection.msd.AddLister("RedKillBoss", ReciveRedKillBoss);
+        NetMgr.connection.msd.AddLister("BlueKillBoss", ReciveBlueKillBoss);
+        NetMgr.connection.msd.AddLister("Timer", ReciveTimer);
+        NetMgr.connection.msd.AddLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.AddLister("BigTank", ReciveBigTank);
+        NetMgr.connection.msd.AddLister("Arrow", ReciveArrow);
+        NetMgr.connection.msd.AddLister("Obstancle", ReciveObstancle);
+        NetMgr.connection.msd.AddLister("Landmine", ReciveLandmine);
+        NetMgr.connection.msd.AddLister("Sheid", ReciveSheid);
         //N2开枪
-        NetMgr.connetion.msd.AddLister("N2Shooting", ReciveN2Shooting);
+        NetMgr.connection.msd.AddLister("N2Shooting", ReciveN2Shooting);
         //N3开枪
-        NetMgr.connetion.msd.AddLister("N3Shooting", ReciveN3Shooting);
+        NetMgr.connection.msd.AddLister("N3Shooting", ReciveN3Shooting);
         //N4开枪
-        NetMgr.connetion.msd.AddLister("N4Shooting", ReciveN4Shooting);
+        NetMgr.connection.msd.AddLister("N4Shooting", ReciveN4Shooting);
         //N5开枪
-        NetMgr.connetion.msd.AddLister("N5Shooting", ReciveN5Shooting);
+        NetMgr.connection.msd.AddLister("N5Shooting", ReciveN5Shooting);
         //N6开枪
-        NetMgr.connetion.msd.AddLister("N6Shooting", ReciveN6Shooting);
+        NetMgr.connection.msd.AddLister("N6Shooting", ReciveN6Shooting);
         //核弹携带
-        NetMgr.connetion.msd.AddLister("Nuclear", ReciveNuclear);
+        NetMgr.connection.msd.AddLister("Nuclear", ReciveNuclear);
         //法子生成
-        NetMgr.connetion.msd.AddLister("SpawnNuclear", ReciveSpawnNuclear);
+        NetMgr.connection.msd.AddLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.AddLister("Funny", ReciveFunnyTime);
+        NetMgr.connection.msd.AddLister("Funny", ReciveFunnyTime);
         //法子
-        NetMgr.connetion.msd.AddLister("Sun", ReciveSun);
+        NetMgr.connection.msd.AddLister("Sun", ReciveSun);
 
 
 
@@ -597,7 +597,7 @@ public class MultiBattle : MonoBehaviour
     {
         ProtocoByte pb = new ProtocoByte();
         pb.AddString("Respawn");
-        NetMgr.connetion.Send(pb);
+        NetMgr.connection.Send(pb);
     }
     public void SetDieTimerText(int timers)
     {
@@ -782,40 +782,40 @@ public class MultiBattle : MonoBehaviour
             PanelMgr.instance.OpenPanel<WinPanel>("", "V", camp + 10, string.Empty);
         }
         StartGame = false;
-        NetMgr.connetion.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
-        NetMgr.connetion.msd.DelLister("Shooting", ReciveShooting);
-        NetMgr.connetion.msd.DelLister("Hit", ReciveHit);
-        NetMgr.connetion.msd.DelLister("Result", ReciveResult);
-        NetMgr.connetion.msd.DelLister("GetPlayer", ReciveGetPlayer);
-        NetMgr.connetion.msd.DelLister("ExitResult", ReciveExitResult);
-        NetMgr.connetion.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
-        NetMgr.connetion.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
-        NetMgr.connetion.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
-        NetMgr.connetion.msd.DelLister("Timer", ReciveTimer);
-        NetMgr.connetion.msd.DelLister("Respawn", ReciveResapwn);
-        NetMgr.connetion.msd.DelLister("BigTank", ReciveBigTank);
-        NetMgr.connetion.msd.DelLister("Arrow", ReciveArrow);
-        NetMgr.connetion.msd.DelLister("Obstancle", ReciveObstancle);
-        NetMgr.connetion.msd.DelLister("Landmine", ReciveLandmine);
-        NetMgr.connetion.msd.DelLister("Sheid", ReciveSheid);
+        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
+        NetMgr.connection.msd.DelLister("Hit", ReciveHit);
+        NetMgr.connection.msd.DelLister("Result", ReciveResult);
+        NetMgr.connection.msd.DelLister("GetPlayer", ReciveGetPlayer);
+        NetMgr.connection.msd.DelLister("ExitResult", ReciveExitResult);
+        NetMgr.connection.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
+        NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
+        NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
+        NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
+        NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
+        NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
+        NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);
+        NetMgr.connection.msd.DelLister("Landmine", ReciveLandmine);
+        NetMgr.connection.msd.DelLister("Sheid", ReciveSheid);
         //N2开枪
-        NetMgr.connetion.msd.DelLister("N2Shooting", ReciveN2Shooting);
+        NetMgr.connection.msd.DelLister("N2Shooting", ReciveN2Shooting);
         //N3开枪
-        NetMgr.connetion.msd.DelLister("N3Shooting", ReciveN3Shooting);
+        NetMgr.connection.msd.DelLister("N3Shooting", ReciveN3Shooting);
         //N4开枪
-        NetMgr.connetion.msd.DelLister("N4Shooting", ReciveN4Shooting);
+        NetMgr.connection.msd.DelLister("N4Shooting", ReciveN4Shooting);
         //N5开枪
-        NetMgr.connetion.msd.DelLister("N5Shooting", ReciveN5Shooting);
+        NetMgr.connection.msd.DelLister("N5Shooting", ReciveN5Shooting);
         //N6开枪
-        NetMgr.connetion.msd.DelLister("N6Shooting", ReciveN6Shooting);
+        NetMgr.connection.msd.DelLister("N6Shooting", ReciveN6Shooting);
         //核弹携带
-        NetMgr.connetion.msd.DelLister("Nuclear", ReciveNuclear);
+        NetMgr.connection.msd.DelLister("Nuclear", ReciveNuclear);
         //法子生成
-        NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
+        NetMgr.connection.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
+        NetMgr.connection.msd.DelLister("Funny", ReciveFunnyTime);
         //法子
-        NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
+        NetMgr.connection.msd.DelLister("Sun", ReciveSun);
 
 
 
@@ -882,41 +882,41 @@ public class MultiBattle : MonoBehaviour
             }
         }
         StartGame = false;
-        NetMgr.connetion.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
-        NetMgr.connetion.msd.DelLister("Shooting", ReciveShooting);
-        NetMgr.connetion.msd.DelLister("Hit", ReciveHit);
-        NetMgr.connetion.msd.DelLister("GetPlayer", ReciveGetPlayer);
-        NetMgr.connetion.msd.DelLister("Result", ReciveResult);
-        NetMgr.connetion.msd.DelLister("PlayerLeave", DelPlayer);
-        NetMgr.connetion.msd.DelLister("ExitResult", ReciveExitResult);
-        NetMgr.connetion.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
-        NetMgr.connetion.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
-        NetMgr.connetion.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
-        NetMgr.connetion.msd.DelLister("Timer", ReciveTimer);
-        NetMgr.connetion.msd.DelLister("Respawn", ReciveResapwn);
-        NetMgr.connetion.msd.DelLister("BigTank", ReciveBigTank);
-        NetMgr.connetion.msd.DelLister("Arrow", ReciveArrow);
-        NetMgr.connetion.msd.DelLister("Obstancle", ReciveObstancle);
-        NetMgr.connetion.msd.DelLister("Landmine", ReciveLandmine);
-        NetMgr.connetion.msd.DelLister("Sheid", ReciveSheid);
+        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
+        NetMgr.connection.msd.DelLister("Hit", ReciveHit);
+        NetMgr.connection.msd.DelLister("GetPlayer", ReciveGetPlayer);
+        NetMgr.connection.msd.DelLister("Result", ReciveResult);
+        NetMgr.connection.msd.DelLister("PlayerLeave", DelPlayer);
+        NetMgr.connection.msd.DelLister("ExitResult", ReciveExitResult);
+        NetMgr.connection.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
+        NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
+        NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
+        NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
+        NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
+        NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
+        NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);
+        NetMgr.connection.msd.DelLister("Landmine", ReciveLandmine);
+        NetMgr.connection.msd.DelLister("Sheid", ReciveSheid);
         //N2开枪
-        NetMgr.connetion.msd.DelLister("N2Shooting", ReciveN2Shooting);
+        NetMgr.connection.msd.DelLister("N2Shooting", ReciveN2Shooting);
         //N3开枪
-        NetMgr.connetion.msd.DelLister("N3Shooting", ReciveN3Shooting);
+        NetMgr.connection.msd.DelLister("N3Shooting", ReciveN3Shooting);
         //N4开枪
-        NetMgr.connetion.msd.DelLister("N4Shooting", ReciveN4Shooting);
+        NetMgr.connection.msd.DelLister("N4Shooting", ReciveN4Shooting);
         //N5开枪
-        NetMgr.connetion.msd.DelLister("N5Shooting", ReciveN5Shooting);
+        NetMgr.connection.msd.DelLister("N5Shooting", ReciveN5Shooting);
         //N6开枪
-        NetMgr.connetion.msd.DelLister("N6Shooting", ReciveN6Shooting);
+        NetMgr.connection.msd.DelLister("N6Shooting", ReciveN6Shooting);
         //核弹携带
-        NetMgr.connetion.msd.DelLister("Nuclear", ReciveNuclear);
+        NetMgr.connection.msd.DelLister("Nuclear", ReciveNuclear);
         //法子生成
-        NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
+        NetMgr.connection.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
         //派对时间
-        NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
+        NetMgr.connection.msd.DelLister("Funny", ReciveFunnyTime);
         //法子
-        NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
+        NetMgr.connection.msd.DelLister("Sun", ReciveSun);
 
 
         audioManager.StopGameMusic();
@@ -1500,7 +1500,7 @@ public class MultiBattle : MonoBehaviour
     {
         ProtocoByte pb = new ProtocoByte();
         pb.AddString("LeaveFromGameToRoom");
-        NetMgr.connetion.Send(pb);
+        NetMgr.connection.Send(pb);
     }
 
     //退出
@@ -1528,40 +1528,40 @@ public class MultiBattle : MonoBehaviour
             StartGame = false;
            
 
-            NetMgr.connetion.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
-            NetMgr.connetion.msd.DelLister("Shooting", ReciveShooting);
-            NetMgr.connetion.msd.DelLister("Hit", ReciveHit);
-            NetMgr.connetion.msd.DelLister("Result", ReciveResult);
-            NetMgr.connetion.msd.DelLister("GetPlayer", ReciveGetPlayer);
-            NetMgr.connetion.msd.DelLister("ExitResult", ReciveExitResult);
-            NetMgr.connetion.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
-            NetMgr.connetion.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
-            NetMgr.connetion.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
-            NetMgr.connetion.msd.DelLister("Timer", ReciveTimer);
-            NetMgr.connetion.msd.DelLister("Respawn", ReciveResapwn);
-            NetMgr.connetion.msd.DelLister("BigTank", ReciveBigTank);
-            NetMgr.connetion.msd.DelLister("Arrow", ReciveArrow);
-            NetMgr.connetion.msd.DelLister("Obstancle", ReciveObstancle);
-            NetMgr.connetion.msd.DelLister("Landmine", ReciveLandmine);
-            NetMgr.connetion.msd.DelLister("Sheid", ReciveSheid);
+            NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+            NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
+            NetMgr.connection.msd.DelLister("Hit", ReciveHit);
+            NetMgr.connection.msd.DelLister("Result", ReciveResult);
+            NetMgr.connection.msd.DelLister("GetPlayer", ReciveGetPlayer);
+            NetMgr.connection.msd.DelLister("ExitResult", ReciveExitResult);
+            NetMgr.connection.msd.DelLister("LeaveFromGameToRoom", ReciveExit);
+            NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
+            NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
+            NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
+            NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+            NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
+            NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
+            NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);
+            NetMgr.connection.msd.DelLister("Landmine", ReciveLandmine);
+            NetMgr.connection.msd.DelLister("Sheid", ReciveSheid);
             //N2开枪
-            NetMgr.connetion.msd.DelLister("N2Shooting", ReciveN2Shooting);
+            NetMgr.connection.msd.DelLister("N2Shooting", ReciveN2Shooting);
             //N3开枪
-            NetMgr.connetion.msd.DelLister("N3Shooting", ReciveN3Shooting);
+            NetMgr.connection.msd.DelLister("N3Shooting", ReciveN3Shooting);
             //N4开枪
-            NetMgr.connetion.msd.DelLister("N4Shooting", ReciveN4Shooting);
+            NetMgr.connection.msd.DelLister("N4Shooting", ReciveN4Shooting);
             //N5开枪
-            NetMgr.connetion.msd.DelLister("N5Shooting", ReciveN5Shooting);
+            NetMgr.connection.msd.DelLister("N5Shooting", ReciveN5Shooting);
             //N6开枪
-            NetMgr.connetion.msd.DelLister("N6Shooting", ReciveN6Shooting);
+            NetMgr.connection.msd.DelLister("N6Shooting", ReciveN6Shooting);
             //核弹携带
-            NetMgr.connetion.msd.DelLister("Nuclear", ReciveNuclear);
+            NetMgr.connection.msd.DelLister("Nuclear", ReciveNuclear);
             //法子生成
-            NetMgr.connetion.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
+            NetMgr.connection.msd.DelLister("SpawnNuclear", ReciveSpawnNuclear);
             //派对时间
-            NetMgr.connetion.msd.DelLister("Funny", ReciveFunnyTime);
+            NetMgr.connection.msd.DelLister("Funny", ReciveFunnyTime);
             //法子
-            NetMgr.connetion.msd.DelLister("Sun", ReciveSun);
+            NetMgr.connection.msd.DelLister("Sun", ReciveSun);
 
 
             audioManager.StopGameMusic();
@@ -1584,7 +1584,7 @@ public class MultiBattle : MonoBehaviour
     {
         ProtocoByte pb = new ProtocoByte();
         pb.AddString("GetPlayer");
-        NetMgr.connetion.Send(pb);
+        NetMgr.connection.Send(pb);
     }
     public void AndroidShowInfoBthUp()
     {

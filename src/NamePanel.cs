@@ -61,7 +61,7 @@ public class NamePanel : PanelBase
         protoco.AddString("CreatShowName");
         protoco.AddString(GameMgr.game.id);
         protoco.AddString(showname);
-        NetMgr.connetion.Send(protoco, ReciveCreatShowName);
+        NetMgr.connection.Send(protoco, ReciveCreatShowName);
     }
     public void ReciveCreatShowName(Protoco pro)
     {

@@ -8,12 +8,12 @@ using System.Net.Sockets;
 public class NetMgr
 {
     //构建连接对象
-    public static Connect connetion = new Connect();
+    public static Connect connection = new Connect();
 
     public static void Update()
     {
 
-        connetion.Update();
+        connection.Update();
     }
 
 

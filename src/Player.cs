@@ -1066,7 +1066,7 @@ public class Player : MonoBehaviour
         proto.AddFloat(rot.y);
         proto.AddFloat(rot.z);
         //发送
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
 
     }
 
@@ -1082,7 +1082,7 @@ public class Player : MonoBehaviour
         proto.AddFloat(rot.x);
         proto.AddFloat(rot.y);
         proto.AddFloat(rot.z);
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendLandmine()
@@ -1097,42 +1097,42 @@ public class Player : MonoBehaviour
         proto.AddFloat(rot.x);
         proto.AddFloat(rot.y);
         proto.AddFloat(rot.z);
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendManyShooting()
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("N2Shooting");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendPumkinShooting()
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("N3Shooting");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendN4Shooting()
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("N4Shooting");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendN5Shooting()
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("N5Shooting");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendN6Shooting()
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("N6Shooting");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void SendShooting(int level)
@@ -1140,7 +1140,7 @@ public class Player : MonoBehaviour
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("Shooting");
         proto.AddInt(level);
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     //网络玩家设置位置插补
@@ -1410,7 +1410,7 @@ public class Player : MonoBehaviour
         // id is sent as given, and the server decides which unit takes the damage.
         proto.AddString(id ); //要发生受攻击ID
         proto.AddFloat(Realdamage);
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     /*--添加动态监听事件---*/
@@ -1614,7 +1614,7 @@ public class Player : MonoBehaviour
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("BigTank");
         
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
         ShowSkillObj(true);
 
     }
@@ -1662,7 +1662,7 @@ public class Player : MonoBehaviour
         proto.AddString("Arrow");
         // bool.ToString gives "True" here, since buseArrow was just set.
         proto.AddString(buseArrow.ToString());
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     /// <summary>
@@ -1729,7 +1729,7 @@ public class Player : MonoBehaviour
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("Sheid");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
         ShowSkillObj(true);
 
     }
@@ -1946,7 +1946,7 @@ public class Player : MonoBehaviour
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("Nuclear");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public void NetNuclear()

@@ -30,23 +30,23 @@ public class RankingPanel : PanelBase
 
         closeBth.onClick.AddListener(OnCloseClick);
 
-        NetMgr.connetion.msd.AddLister("GetAchive", ReciveGetActive);
-        NetMgr.connetion.msd.AddLister("GetRankingList", GetRankingList);
+        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.AddLister("GetRankingList", GetRankingList);
 
 
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("GetAchive");
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
 
         ProtocoByte protoco2 = new ProtocoByte();
         protoco2.AddString("GetRankingList");
-        NetMgr.connetion.Send(protoco2);
+        NetMgr.connection.Send(protoco2);
 
     }
     public override void OnClosing()
     {
-        NetMgr.connetion.msd.DelLister("GetAchive", ReciveGetActive);
-        NetMgr.connetion.msd.DelLister("GetRankingList", GetRankingList);
+        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.DelLister("GetRankingList", GetRankingList);
     }
 
     public void GetRankingList(Protoco pro)

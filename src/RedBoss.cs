@@ -15,7 +15,7 @@ public class RedBoss : Boss
         pro.AddString("RedKillBoss");
         pro.AddString(id);
         pro.AddFloat(damage);
-        NetMgr.connetion.Send(pro);
+        NetMgr.connection.Send(pro);
     }
 
 }

@@ -121,12 +121,12 @@ public class RegPanel : PanelBase
             headIndex = 7;
         }
         //向服务器发送连接协议
-        if (NetMgr.connetion.stat != Connect.Status.Connected)
+        if (NetMgr.connection.stat != Connect.Status.Connected)
         {
             string host = PlayerPrefs.GetString("ServerHost", "203.0.113.10");
             int port = PlayerPrefs.GetInt("ServerPort", 1597);
-            NetMgr.connetion.pro = new ProtocoByte();
-            if (!NetMgr.connetion.Conect(host, port))
+            NetMgr.connection.pro = new ProtocoByte();
+            if (!NetMgr.connection.Conect(host, port))
             {
                 PanelMgr.instance.OpenPanel<TipPanel>("", "服务器连接失败");
                 return;
@@ -138,7 +138,7 @@ public class RegPanel : PanelBase
         protocol.AddString(idInput.text);
         protocol.AddString(pwInput.text);
         protocol.AddInt(headIndex);
-        NetMgr.connetion.Send(protocol, ResigetClickBack);
+        NetMgr.connection.Send(protocol, ResigetClickBack);
 
 
     }

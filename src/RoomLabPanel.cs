@@ -77,14 +77,14 @@ public class RoomLabPanel:PanelBase
 
         // These handlers must be removed in OnClosing, or a later message would reach a closed
         // panel.
-        NetMgr.connetion.msd.AddLister("GetAchive", ReciveGetActive);
-        NetMgr.connetion.msd.AddLister("quit", quit);
+        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.AddLister("quit", quit);
 
 
         // Requests the player's stats; the reply arrives through ReciveGetActive.
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("GetAchive");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
 
         if (GameInfo.GetInstance().IsFirstInGame())
         {
@@ -115,13 +115,13 @@ public class RoomLabPanel:PanelBase
         {
             Close();
         }
-        NetMgr.connetion.Close();
+        NetMgr.connection.Close();
         PanelMgr.instance.OpenPanel<LoginPanel>(string.Empty, string.Empty);
     }
     public override void OnClosing()
     {
-        NetMgr.connetion.msd.DelLister("GetAchive", ReciveGetActive);
-        NetMgr.connetion.msd.DelLister("quit", quit);
+        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.DelLister("quit", quit);
     }
     public void ReciveGetActive(Protoco pro)
     {
@@ -220,13 +220,13 @@ public class RoomLabPanel:PanelBase
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("Logout");
-        NetMgr.connetion.Send(proto, OnCloseBack);
+        NetMgr.connection.Send(proto, OnCloseBack);
     }
     public void OnCloseBack(Protoco proto)
     {
         PanelMgr.instance.OpenPanel<LoginPanel>(string.Empty, string.Empty);
         Close();
-        NetMgr.connetion.Close();
+        NetMgr.connection.Close();
     }
     public void OnScore()
     {

@@ -34,11 +34,11 @@ public class RoomList : PanelBase
         refreshBth.onClick.AddListener(Refresh);
         newBth.onClick.AddListener(NewClick);
         closeBth.onClick.AddListener(OnClose);
-        NetMgr.connetion.msd.AddLister ("GetRoomList",GetRoomList);
-        NetMgr.connetion.msd.AddLister("quit", quit);
+        NetMgr.connection.msd.AddLister ("GetRoomList",GetRoomList);
+        NetMgr.connection.msd.AddLister("quit", quit);
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("GetRoomList");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
     public void quit(Protoco pro)
     {
@@ -47,13 +47,13 @@ public class RoomList : PanelBase
         {
             Close();
         }
-        NetMgr.connetion.Close();
+        NetMgr.connection.Close();
         PanelMgr.instance.OpenPanel<LoginPanel>(string.Empty, string.Empty);
     }
     public override void OnClosing()
     {
-        NetMgr.connetion.msd.DelLister("GetRoomList", GetRoomList);
-        NetMgr.connetion.msd.DelLister("quit", quit);
+        NetMgr.connection.msd.DelLister("GetRoomList", GetRoomList);
+        NetMgr.connection.msd.DelLister("quit", quit);
     }
     public void GetRoomList(Protoco pro)
     {
@@ -141,14 +141,14 @@ public class RoomList : PanelBase
         PanelMgr.instance.OpenPanel<TipPanel>(string.Empty, "刷新成功");
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("GetRoomList");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
     public void JoinRoom(string name)
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("EnterRoom");
         proto.AddInt(int.Parse(name));
-        NetMgr.connetion.Send(proto,JoinRoom);
+        NetMgr.connection.Send(proto,JoinRoom);
     }
     /// <summary>
     /// Result 0 enters the room, -1 means the room is in a game, anything else is a generic
@@ -177,7 +177,7 @@ public class RoomList : PanelBase
     {
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("CreatRoom");
-        NetMgr.connetion.Send(proto, NewClickBack);
+        NetMgr.connection.Send(proto, NewClickBack);
         // Hides the create button for one second to stop repeated create requests.
         StartCoroutine(ShowBth());
     }

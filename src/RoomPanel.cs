@@ -113,29 +113,29 @@ public class RoomPanel : PanelBase
         CanelBth.gameObject.SetActive(false);
         // These six registrations must match the removals in OnClosing, or the handlers keep
         // running after the panel closes.
-        NetMgr.connetion.msd.AddLister("GetRoomInfo", ReciveRoomMes);
-        NetMgr.connetion.msd.AddLister("Fight", ReciveFight);
-        NetMgr.connetion.msd.AddLister("BeKick", ReciveKick);
-        NetMgr.connetion.msd.AddLister("Message", ReciveMessage);
-        NetMgr.connetion.msd.AddLister("GameMode", ReciveGameMode);
-        NetMgr.connetion.msd.AddLister("BallanceMode", ReciveBallanceMode);
+        NetMgr.connection.msd.AddLister("GetRoomInfo", ReciveRoomMes);
+        NetMgr.connection.msd.AddLister("Fight", ReciveFight);
+        NetMgr.connection.msd.AddLister("BeKick", ReciveKick);
+        NetMgr.connection.msd.AddLister("Message", ReciveMessage);
+        NetMgr.connection.msd.AddLister("GameMode", ReciveGameMode);
+        NetMgr.connection.msd.AddLister("BallanceMode", ReciveBallanceMode);
 
         // The room info request is sent after the listener is registered so the reply is handled
         // here.
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("GetRoomInfo");
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
         // Non-host clients ask for the current mode and balance so their toggles follow the host's
         // choices.
         if (!isHost)
         {
             ProtocoByte pro2 = new ProtocoByte();
             pro2.AddString("GetGameMode");
-            NetMgr.connetion.Send(pro2, ReciveGameMode);
+            NetMgr.connection.Send(pro2, ReciveGameMode);
             pro2 = new ProtocoByte();
             pro2.AddString("BallanceMode");
             pro2.AddInt(ballanceToggle.isOn ? 1 : 0);
-            NetMgr.connetion.Send(pro2, ReciveBallanceMode);
+            NetMgr.connection.Send(pro2, ReciveBallanceMode);
         }
     }
     /// <summary>
@@ -149,7 +149,7 @@ public class RoomPanel : PanelBase
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("BallanceMode");
         protoco.AddInt(isOn ? 1 : 0);
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
     }
 
     /// <summary>
@@ -165,7 +165,7 @@ public class RoomPanel : PanelBase
             ProtocoByte proto = new ProtocoByte();
             proto.AddString("GameMode");
             proto.AddString("Single");
-            NetMgr.connetion.Send(proto);
+            NetMgr.connection.Send(proto);
         }
 
     }
@@ -177,7 +177,7 @@ public class RoomPanel : PanelBase
             ProtocoByte proto = new ProtocoByte();
             proto.AddString("GameMode");
             proto.AddString("Jump");
-            NetMgr.connetion.Send(proto);
+            NetMgr.connection.Send(proto);
         }
 
     }
@@ -189,7 +189,7 @@ public class RoomPanel : PanelBase
             ProtocoByte proto = new ProtocoByte();
             proto.AddString("GameMode");
             proto.AddString("Fire");
-            NetMgr.connetion.Send(proto);
+            NetMgr.connection.Send(proto);
         }
 
     }
@@ -198,12 +198,12 @@ public class RoomPanel : PanelBase
     public override void OnClosing()
     {
         // Removes exactly the handlers added in OnShowing.
-        NetMgr.connetion.msd.DelLister("GetRoomInfo", ReciveRoomMes);
-        NetMgr.connetion.msd.DelLister("Fight", ReciveFight);
-        NetMgr.connetion.msd.DelLister("Message", ReciveMessage);
-        NetMgr.connetion.msd.DelLister("BeKick", ReciveKick);
-        NetMgr.connetion.msd.DelLister("GameMode", ReciveGameMode);
-        NetMgr.connetion.msd.DelLister("BallanceMode", ReciveBallanceMode);
+        NetMgr.connection.msd.DelLister("GetRoomInfo", ReciveRoomMes);
+        NetMgr.connection.msd.DelLister("Fight", ReciveFight);
+        NetMgr.connection.msd.DelLister("Message", ReciveMessage);
+        NetMgr.connection.msd.DelLister("BeKick", ReciveKick);
+        NetMgr.connection.msd.DelLister("GameMode", ReciveGameMode);
+        NetMgr.connection.msd.DelLister("BallanceMode", ReciveBallanceMode);
     }
 
     //离开房间
@@ -211,7 +211,7 @@ public class RoomPanel : PanelBase
     {
         ProtocoByte pro = new ProtocoByte();
         pro.AddString("LeaveRoom");
-        NetMgr.connetion.Send(pro, OnCloseBack);
+        NetMgr.connection.Send(pro, OnCloseBack);
     }
 
     //离开房间的返回
@@ -300,21 +300,21 @@ public class RoomPanel : PanelBase
         protoco.AddString("StartFight");
         // The balance flag travels with the start request: 1 for on, 0 for off.
         protoco.AddInt(ballanceToggle.isOn?1:0);
-        NetMgr.connetion.Send(protoco, OnStartBack);
+        NetMgr.connection.Send(protoco, OnStartBack);
     }
 
     public void OnCancel()
     {
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("NotPrepareFight");
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
     }
 
     public void OnPrepare()
     {
         ProtocoByte protoco = new ProtocoByte();
         protoco.AddString("PrepareFight");
-        NetMgr.connetion.Send(protoco);
+        NetMgr.connection.Send(protoco);
     }
 
     public void OnStartBack(Protoco pro)
@@ -342,7 +342,7 @@ public class RoomPanel : PanelBase
         proto.AddString(GameMgr.game.showname);//名字
         string str = textinput.text;
         proto.AddString(str);//信息
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
         textinput.text = string.Empty;
     }
 
@@ -600,7 +600,7 @@ public class RoomPanel : PanelBase
                 ProtocoByte pro = new ProtocoByte();
                 pro.AddString("Kick");
                 pro.AddString(name);
-                NetMgr.connetion.Send(pro);
+                NetMgr.connection.Send(pro);
             }
         }
     }

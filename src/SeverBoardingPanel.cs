@@ -29,15 +29,15 @@ public class SeverBoardingPanel : PanelBase
         closeBth.onClick.AddListener(OnClose);
         message = skinTrans.Find("message").GetComponent<Text>();
         // Paired with the removal in OnClosing so the handler stops once the panel closes.
-        NetMgr.connetion.msd.AddLister("GetServerMessage", ReciveGetServerMessage);
+        NetMgr.connection.msd.AddLister("GetServerMessage", ReciveGetServerMessage);
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("GetServerMessage");
-        NetMgr.connetion.Send(proto);
+        NetMgr.connection.Send(proto);
     }
 
     public override void OnClosing()
     {
-        NetMgr.connetion.msd.DelLister("GetServerMessage", ReciveGetServerMessage);
+        NetMgr.connection.msd.DelLister("GetServerMessage", ReciveGetServerMessage);
     }
 
     public void ReciveGetServerMessage(Protoco pro)

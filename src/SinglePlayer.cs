@@ -352,7 +352,7 @@ public class SinglePlayer : MonoBehaviour
         protocol.AddFloat(rot.y);
         protocol.AddFloat(rot.z);
 
-        NetMgr.connetion.Send(protocol);
+        NetMgr.connection.Send(protocol);
     }
 
     public void SendShooting(Transform bullet, float force, float isLeft)
@@ -385,7 +385,7 @@ public class SinglePlayer : MonoBehaviour
 
         protocol.AddFloat(isLeft);
 
-        NetMgr.connetion.Send(protocol);
+        NetMgr.connection.Send(protocol);
     }
 
     public void NetForceInfo(Vector3 npos, Vector3 nrot)
@@ -481,7 +481,7 @@ public class SinglePlayer : MonoBehaviour
         protocol.AddString("Hit");
         protocol.AddString(id);
         protocol.AddFloat(damage);
-        NetMgr.connetion.Send(protocol);
+        NetMgr.connection.Send(protocol);
     }
 
 

@@ -166,7 +166,7 @@ public class LobbyTests
         Play.Do("wait 2");
         Thread.Sleep(50);
         Assert.Equal("Heat", NextMessage(socket));
-        NetMgr.connetion.Close();
+        NetMgr.connection.Close();
     }
 
     [Fact]

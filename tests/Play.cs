@@ -20,9 +20,9 @@ static class Play
         Environment.SetEnvironmentVariable("UNITY_PREFS", file);
         PlayerPrefs.Reload();
         // The last test's connection goes first, so that none of its callbacks reach this scene.
-        NetMgr.connetion.Close();
+        NetMgr.connection.Close();
         Thread.Sleep(50);
-        NetMgr.connetion = new Connect();
+        NetMgr.connection = new Connect();
         Application.QuitRequested = false;
         Host.RealTime = false;
         Host.Start(scene);
