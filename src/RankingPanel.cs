@@ -30,7 +30,7 @@ public class RankingPanel : PanelBase
 
         closeBth.onClick.AddListener(OnCloseClick);
 
-        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetAchive);
         NetMgr.connection.msd.AddLister("GetRankingList", GetRankingList);
 
 
@@ -45,7 +45,7 @@ public class RankingPanel : PanelBase
     }
     public override void OnClosing()
     {
-        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetAchive);
         NetMgr.connection.msd.DelLister("GetRankingList", GetRankingList);
     }
 
@@ -105,7 +105,7 @@ public class RankingPanel : PanelBase
         Close();
 
     }
-    public void ReciveGetActive(Protoco pro)
+    public void ReciveGetAchive(Protoco pro)
     {
         ProtocoByte protoco = (ProtocoByte)pro;
         int index = 0;

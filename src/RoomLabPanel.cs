@@ -77,11 +77,11 @@ public class RoomLabPanel:PanelBase
 
         // These handlers must be removed in OnClosing, or a later message would reach a closed
         // panel.
-        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.AddLister("GetAchive", ReciveGetAchive);
         NetMgr.connection.msd.AddLister("quit", quit);
 
 
-        // Requests the player's stats; the reply arrives through ReciveGetActive.
+        // Requests the player's stats; the reply arrives through ReciveGetAchive.
         ProtocoByte proto = new ProtocoByte();
         proto.AddString("GetAchive");
         NetMgr.connection.Send(proto);
@@ -120,10 +120,10 @@ public class RoomLabPanel:PanelBase
     }
     public override void OnClosing()
     {
-        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetActive);
+        NetMgr.connection.msd.DelLister("GetAchive", ReciveGetAchive);
         NetMgr.connection.msd.DelLister("quit", quit);
     }
-    public void ReciveGetActive(Protoco pro)
+    public void ReciveGetAchive(Protoco pro)
     {
         // Fields must be read in the order the server writes them: name, wins, total games, avatar
         // id, coins, players online. Each read advances start.
