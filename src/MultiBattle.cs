@@ -363,7 +363,7 @@ public class MultiBattle : MonoBehaviour
         }
 
         //继续监听战斗中要用到的协议
-        NetMgr.connection.msd.AddLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.AddLister("UpdateUnitInfo", ReciveUpdateUnitInfo);
         NetMgr.connection.msd.AddLister("Shooting", ReciveShooting);
         NetMgr.connection.msd.AddLister("Hit", ReciveHit);
         NetMgr.connection.msd.AddLister("Result", ReciveResult);
@@ -373,7 +373,7 @@ public class MultiBattle : MonoBehaviour
         NetMgr.connection.msd.AddLister("RedKillBoss", ReciveRedKillBoss);
         NetMgr.connection.msd.AddLister("BlueKillBoss", ReciveBlueKillBoss);
         NetMgr.connection.msd.AddLister("Timer", ReciveTimer);
-        NetMgr.connection.msd.AddLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.AddLister("Respawn", ReciveRespawn);
         NetMgr.connection.msd.AddLister("BigTank", ReciveBigTank);
         NetMgr.connection.msd.AddLister("Arrow", ReciveArrow);
         NetMgr.connection.msd.AddLister("Obstancle", ReciveObstancle);
@@ -609,7 +609,7 @@ public class MultiBattle : MonoBehaviour
     /// 复活系统
     /// </summary>
     /// <param name="pro"></param>
-    public void ReciveResapwn(Protoco pro)
+    public void ReciveRespawn(Protoco pro)
     {
         int start = 0;
         ProtocoByte data = (ProtocoByte)pro;
@@ -636,7 +636,7 @@ public class MultiBattle : MonoBehaviour
         cm.CanUse = true;
         cm.isEnempty = false;
         cm.isRunTeamOther = false;
-        pc.player.Resapwn();
+        pc.player.Respawn();
 
         // Player objects are named with their id in CreatPlayer, so the name stands for the id
         // here.
@@ -782,7 +782,7 @@ public class MultiBattle : MonoBehaviour
             PanelMgr.instance.OpenPanel<WinPanel>("", "V", camp + 10, string.Empty);
         }
         StartGame = false;
-        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUpdateUnitInfo);
         NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
         NetMgr.connection.msd.DelLister("Hit", ReciveHit);
         NetMgr.connection.msd.DelLister("Result", ReciveResult);
@@ -792,7 +792,7 @@ public class MultiBattle : MonoBehaviour
         NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
         NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
         NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
-        NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.DelLister("Respawn", ReciveRespawn);
         NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
         NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
         NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);
@@ -882,7 +882,7 @@ public class MultiBattle : MonoBehaviour
             }
         }
         StartGame = false;
-        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+        NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUpdateUnitInfo);
         NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
         NetMgr.connection.msd.DelLister("Hit", ReciveHit);
         NetMgr.connection.msd.DelLister("GetPlayer", ReciveGetPlayer);
@@ -893,7 +893,7 @@ public class MultiBattle : MonoBehaviour
         NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
         NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
         NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
-        NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+        NetMgr.connection.msd.DelLister("Respawn", ReciveRespawn);
         NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
         NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
         NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);
@@ -944,7 +944,7 @@ public class MultiBattle : MonoBehaviour
         return string.Empty;
     }
 
-    private void ReciveUndateUnityInfo(Protoco pro)
+    private void ReciveUpdateUnitInfo(Protoco pro)
     {
         int start = 0;
         ProtocoByte data = (ProtocoByte)pro;
@@ -1528,7 +1528,7 @@ public class MultiBattle : MonoBehaviour
             StartGame = false;
            
 
-            NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUndateUnityInfo);
+            NetMgr.connection.msd.DelLister("UpdateUnitInfo", ReciveUpdateUnitInfo);
             NetMgr.connection.msd.DelLister("Shooting", ReciveShooting);
             NetMgr.connection.msd.DelLister("Hit", ReciveHit);
             NetMgr.connection.msd.DelLister("Result", ReciveResult);
@@ -1538,7 +1538,7 @@ public class MultiBattle : MonoBehaviour
             NetMgr.connection.msd.DelLister("RedKillBoss", ReciveRedKillBoss);
             NetMgr.connection.msd.DelLister("BlueKillBoss", ReciveBlueKillBoss);
             NetMgr.connection.msd.DelLister("Timer", ReciveTimer);
-            NetMgr.connection.msd.DelLister("Respawn", ReciveResapwn);
+            NetMgr.connection.msd.DelLister("Respawn", ReciveRespawn);
             NetMgr.connection.msd.DelLister("BigTank", ReciveBigTank);
             NetMgr.connection.msd.DelLister("Arrow", ReciveArrow);
             NetMgr.connection.msd.DelLister("Obstancle", ReciveObstancle);

@@ -1750,7 +1750,7 @@ public class Player : MonoBehaviour
     }
 
     /*----重生模块 player重生的时候需要刷新文本----*/
-    public void Resapwn()
+    public void Respawn()
     {
         
 
